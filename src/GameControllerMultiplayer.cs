@@ -102,7 +102,7 @@ public class GameControllerMultiplayer : GameController {
         popup.SetDescriptionValues(currentStage, gameTime, playerSwimmer.swimmingStyle);
 
         SoundController.Instance.PlaySplashes(false);
-        SoundController.BackClip backClip = (currentPlace == 1 ? SoundController.BackClip.first_place : SoundController.BackClip.Other_place);
+        SoundController.BackClip backClip = (currentPlace == 1 ? SoundController.BackClip.first_place : SoundController.BackClip.secon_third);
         SoundController.Instance.PlayBack(backClip);
 
         if (currentPlace > 1) {

@@ -1,4 +1,5 @@
 using UnityEngine;
+using ExtensionFunctions;
 
 public class PopUpNavigation : MonoBehaviourExt {
 

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using ExtensionFunctions;
 
 /// <summary>
 /// Builds one looping 12 fps clip per sprite collection and names each clip after its collection.

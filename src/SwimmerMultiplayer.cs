@@ -47,7 +47,7 @@ public class SwimmerMultiplayer : Swimmer {
 	/// <param name='iSwimmingStyle'>
 	/// The swimming style.
 	/// </param>
-    public override void SetSwimmingStyle(Swimmer.SwimmingStyle iSwimmingStyle)
+    public override void SetSwimmingStyle(SwimmingStyle iSwimmingStyle)
     {
         // Only the owning instance broadcasts; remote copies apply the style locally without
         // re-sending, so the RPC cannot echo back and forth. OthersBuffered lets players who join
@@ -65,7 +65,7 @@ public class SwimmerMultiplayer : Swimmer {
         // The owner already applied the style before sending, so it ignores its own buffered call.
         if (!networkView.isMine)
         {
-            SetSwimmingStyle((Swimmer.SwimmingStyle)style);
+            SetSwimmingStyle((SwimmingStyle)style);
         }
     }
 

@@ -1,0 +1,216 @@
+// The start: a console host that does the engine's and the device's part. It registers the scenes,
+// loads the loading scene (which opens the main menu) and runs frames while it reads typed commands.
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Threading;
+using UnityEngine;
+
+public static class Program
+{
+	const float FrameTime = 1f / 60f;
+
+	public static int Main(string[] args)
+	{
+		Start();
+		var lines = new BlockingCollection<string>();
+		var reader = new Thread(() => {
+			string line;
+			while ((line = Console.ReadLine()) != null)
+				lines.Add(line);
+			lines.CompleteAdding();
+		});
+		reader.IsBackground = true;
+		reader.Start();
+		var clock = Stopwatch.StartNew();
+		long frames = 0;
+		while (!EngineHost.QuitRequested) {
+			string command;
+			if (lines.TryTake(out command)) {
+				Execute(command, true);
+				continue;
+			}
+			if (lines.IsCompleted)
+				break;
+			Frame(true, clock, ref frames);
+		}
+		return 0;
+	}
+
+	/// <summary>
+	/// Registers the scenes and loads the loading scene, as the engine does when the app opens.
+	/// </summary>
+	public static void Start()
+	{
+		Scenes.Register();
+		Application.LoadLevel((int)ScenesId.LoadScene);
+		EngineHost.Frame();
+	}
+
+	static Stopwatch paceClock;
+	static long pacedFrames;
+
+	static void Frame(bool pace, Stopwatch clock, ref long frames)
+	{
+		EngineHost.Frame();
+		if (!pace)
+			return;
+		frames++;
+		var ahead = frames * FrameTime * 1000.0 - clock.Elapsed.TotalMilliseconds;
+		if (ahead > 0)
+			Thread.Sleep((int)ahead);
+	}
+
+	static void Frames(int count, bool pace)
+	{
+		if (paceClock == null) {
+			paceClock = Stopwatch.StartNew();
+			pacedFrames = 0;
+		}
+		if (!pace) {
+			for (int i = 0; i < count; i++)
+				EngineHost.Frame();
+			return;
+		}
+		paceClock.Restart();
+		pacedFrames = 0;
+		for (int i = 0; i < count && !EngineHost.QuitRequested; i++)
+			Frame(true, paceClock, ref pacedFrames);
+	}
+
+	/// <summary>
+	/// Runs one typed command. pace keeps waits to the clock; tests run them as fast as they can.
+	/// </summary>
+	public static void Execute(string line, bool pace = false)
+	{
+		line = line.Trim();
+		if (line.Length == 0 || EngineHost.QuitRequested)
+			return;
+		var parts = line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+		var rest = line.Substring(parts[0].Length).Trim();
+		switch (parts[0]) {
+		case "tap":
+			Tap(parts[1], parts.Length > 2 ? int.Parse(parts[2]) : 1, pace);
+			break;
+		case "drag":
+			Drag(parts[1], float.Parse(parts[2], System.Globalization.CultureInfo.InvariantCulture),
+				float.Parse(parts[3], System.Globalization.CultureInfo.InvariantCulture), pace);
+			break;
+		case "key":
+			EngineHost.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), parts[1], true));
+			Frames(1, pace);
+			break;
+		case "type":
+			var input = UnityEngine.Object.FindObjectsOfType<tk2dUITextInput>().FirstOrDefault(i => i.IsFocus);
+			if (input == null)
+				Console.WriteLine("no focused text input");
+			else
+				input.HostType(rest);
+			Frames(1, pace);
+			break;
+		case "wait":
+			Frames((int)Math.Round(float.Parse(parts[1], System.Globalization.CultureInfo.InvariantCulture) / FrameTime), pace);
+			break;
+		case "background":
+			EngineHost.Pause(true);
+			Frames(1, pace);
+			EngineHost.Pause(false);
+			Frames(1, pace);
+			break;
+		case "screen":
+			Console.Write(Screen());
+			break;
+		case "repeat":
+			var count = int.Parse(parts[1]);
+			var commands = rest.Substring(parts[1].Length).Split(';');
+			for (int i = 0; i < count; i++)
+				foreach (var command in commands)
+					Execute(command, pace);
+			break;
+		case "quit":
+			Application.Quit();
+			break;
+		default:
+			Console.WriteLine("unknown command: " + parts[0]);
+			break;
+		}
+	}
+
+	static tk2dUIItem FindButton(string name, int n)
+	{
+		var items = EngineHost.AllGameObjects()
+			.Where(g => g.name == name && g.activeInHierarchy)
+			.Select(g => g.GetComponent<tk2dUIItem>())
+			.Where(i => i != null && i.enabled)
+			.ToList();
+		if (items.Count < n) {
+			Console.WriteLine("no button " + name + (n > 1 ? " " + n : ""));
+			return null;
+		}
+		return items[n - 1];
+	}
+
+	static Vector2 ScreenPoint(Vector3 world)
+	{
+		var camera = tk2dUIManager.Instance.GetUICameraForControl(null);
+		return camera == null ? (Vector2)world : (Vector2)camera.WorldToScreenPoint(world);
+	}
+
+	static void Tap(string name, int n, bool pace)
+	{
+		var item = FindButton(name, n);
+		if (item == null)
+			return;
+		var point = ScreenPoint(item.transform.position);
+		tk2dUIManager.Instance.HostTouch(item, TouchPhase.Began, point);
+		Frames(1, pace);
+		tk2dUIManager.Instance.HostTouch(item, TouchPhase.Ended, point);
+		Frames(1, pace);
+	}
+
+	static void Drag(string name, float dx, float dy, bool pace)
+	{
+		var item = FindButton(name, 1);
+		if (item == null)
+			return;
+		var start = item.transform.position;
+		tk2dUIManager.Instance.HostTouch(item, TouchPhase.Began, ScreenPoint(start));
+		Frames(1, pace);
+		const int steps = 5;
+		var point = ScreenPoint(start);
+		for (int i = 1; i <= steps; i++) {
+			point = ScreenPoint(start + new Vector3(dx, dy, 0f) * i / steps);
+			tk2dUIManager.Instance.HostTouch(item, TouchPhase.Moved, point);
+			Frames(1, pace);
+		}
+		tk2dUIManager.Instance.HostTouch(item, TouchPhase.Ended, point);
+		Frames(1, pace);
+	}
+
+	/// <summary>
+	/// What is on screen: each active text as shown, each active sprite's name, each active
+	/// button's name and the open popups.
+	/// </summary>
+	public static string Screen()
+	{
+		var text = new StringBuilder();
+		foreach (var go in EngineHost.AllGameObjects().Where(g => g.activeInHierarchy)) {
+			var mesh = go.GetComponent<tk2dTextMesh>();
+			if (mesh != null && !string.IsNullOrEmpty(mesh.FormattedText))
+				text.AppendLine("text " + go.name + ": " + mesh.FormattedText.Replace("\n", " | "));
+			var sprite = go.GetComponent<tk2dSprite>();
+			if (sprite != null && !string.IsNullOrEmpty(sprite.CurrentSpriteName))
+				text.AppendLine("sprite " + go.name + ": " + sprite.CurrentSpriteName);
+			var item = go.GetComponent<tk2dUIItem>();
+			if (item != null && item.enabled)
+				text.AppendLine("button " + go.name);
+			if (go.GetComponent<PopUpBaseController>() != null)
+				text.AppendLine("popup " + go.name);
+		}
+		return text.ToString();
+	}
+}

@@ -1,0 +1,476 @@
+// The scenes that the engine would load, built in code as their scene files would hold them: the
+// loading scene, the main menu and the race. Missing art is blank: sprites carry only their names.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+
+public static class Scenes
+{
+	public static void Register()
+	{
+		EngineHost.RegisterScene((int)ScenesId.LoadScene, "LoadScene", LoadScene);
+		EngineHost.RegisterScene(1, "MainMenu", MainMenu);
+		EngineHost.RegisterScene(2, "Game", Race);
+	}
+
+	#region building blocks
+
+	static GameObject Node(string name, Transform parent, float x = 0f, float y = 0f)
+	{
+		var go = new GameObject(name);
+		go.transform.parent = parent;
+		go.transform.localPosition = new Vector3(x, y, 0f);
+		return go;
+	}
+
+	static T Add<T>(string name, Transform parent, float x = 0f, float y = 0f) where T : Component
+	{
+		return Node(name, parent, x, y).AddComponent<T>();
+	}
+
+	static GameObject Hidden(GameObject go)
+	{
+		go.SetActive(false);
+		return go;
+	}
+
+	static tk2dTextMesh Text(string name, Transform parent, string text = "", string key = null)
+	{
+		var mesh = Add<tk2dTextMesh>(name, parent);
+		mesh.maxChars = 255;
+		mesh.text = text;
+		if (key != null)
+			mesh.gameObject.AddComponent<LocalizationText>().keyForLocalization = key;
+		return mesh;
+	}
+
+	static tk2dSprite Sprite(string name, Transform parent, string sprite = null)
+	{
+		var result = Add<tk2dSprite>(name, parent);
+		result.SetSprite(sprite ?? name);
+		return result;
+	}
+
+	static tk2dUIItem Button(string name, Transform parent, float x = 0f, float y = 0f)
+	{
+		return Add<tk2dUIItem>(name, parent, x, y);
+	}
+
+	static tk2dUIToggleButton Toggle(string name, Transform parent, bool withStates = true)
+	{
+		var item = Button(name, parent);
+		var toggle = item.gameObject.AddComponent<tk2dUIToggleButton>();
+		if (withStates) {
+			toggle.onStateGO = Node("on", item.transform);
+			toggle.offStateGO = Node("off", item.transform);
+		}
+		return toggle;
+	}
+
+	static readonly BindingFlags AllFields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+
+	static FieldInfo Field(Type type, string name)
+	{
+		for (; type != null; type = type.BaseType) {
+			var field = type.GetField(name, AllFields);
+			if (field != null)
+				return field;
+		}
+		throw new ArgumentException(name);
+	}
+
+	/// <summary>
+	/// Sets a serialized field as the scene file would.
+	/// </summary>
+	static T Set<T>(T component, string name, object value) where T : Component
+	{
+		Field(component.GetType(), name).SetValue(component, value);
+		return component;
+	}
+
+	/// <summary>
+	/// Gives every empty serialized field of a plain UI kind (button, text, sprite, toggle, text input,
+	/// progress bar, object, transform, material) a child object named after the field.
+	/// </summary>
+	static T Wire<T>(T component) where T : Component
+	{
+		int row = 0;
+		for (var type = component.GetType(); type != typeof(MonoBehaviour); type = type.BaseType) {
+			foreach (var field in type.GetFields(AllFields)) {
+				if (!field.IsPublic && !field.IsDefined(typeof(SerializeField), false))
+					continue;
+				var current = field.GetValue(component);
+				if (current != null && !(current is UnityEngine.Object && (UnityEngine.Object)current == null))
+					continue;
+				var parent = component.transform;
+				var ft = field.FieldType;
+				float y = -row;
+				object value = null;
+				if (ft == typeof(tk2dUIItem))
+					value = Button(field.Name, parent, 0f, y);
+				else if (ft == typeof(tk2dTextMesh))
+					value = Text(field.Name, parent);
+				else if (ft == typeof(tk2dSprite))
+					value = Sprite(field.Name, parent);
+				else if (ft == typeof(tk2dUIToggleButton))
+					value = Toggle(field.Name, parent);
+				else if (ft == typeof(tk2dUIProgressBar))
+					value = Add<tk2dUIProgressBar>(field.Name, parent);
+				else if (ft == typeof(tk2dUITextInput))
+					value = TextInput(field.Name, parent);
+				else if (ft == typeof(GameObject))
+					value = Node(field.Name, parent);
+				else if (ft == typeof(Transform))
+					value = Node(field.Name, parent).transform;
+				else if (ft == typeof(Material))
+					value = new Material(field.Name);
+				else
+					continue;
+				row++;
+				field.SetValue(component, value);
+			}
+		}
+		return component;
+	}
+
+	static tk2dUITextInput TextInput(string name, Transform parent)
+	{
+		var item = Button(name, parent);
+		var input = item.gameObject.AddComponent<tk2dUITextInput>();
+		input.inputLabel = Text("inputLabel", item.transform);
+		return input;
+	}
+
+	static tk2dUILayout Layout(GameObject go, float width, float height)
+	{
+		var layout = go.AddComponent<tk2dUILayout>();
+		layout.bMin = new Vector3(-width / 2f, -height / 2f, 0f);
+		layout.bMax = new Vector3(width / 2f, height / 2f, 0f);
+		return layout;
+	}
+
+	static Camera MainCamera(Transform parent)
+	{
+		var camera = Add<Camera>("Main Camera", parent);
+		camera.orthographic = true;
+		camera.orthographicSize = 10f;
+		camera.transform.localPosition = new Vector3(0f, 0f, -10f);
+		return camera;
+	}
+
+	#endregion
+
+	#region loading scene
+
+	static readonly string[] BackClips = {
+		"UI Back", "First Place", "First Place World", "Second Third", "Revelation Louder",
+		"Main Menu Fanfare And Theme For Sporting Heroes", "Gameplay 1", "Gameplay 2"
+	};
+
+	static void LoadScene()
+	{
+		MainCamera(null);
+		Add<LoadSceneManager>("LoadSceneManager", null);
+		var sound = Node("SoundController", null);
+		var music = sound.AddComponent<AudioSource>();
+		var splash = sound.AddComponent<AudioSource>();
+		splash.clip = AudioClip.Create("Splashes");
+		var controller = sound.AddComponent<SoundController>();
+		Set(controller, "audio", music);
+		Set(controller, "audioSplash", splash);
+		Set(controller, "BackgroundClip", BackClips.Select(AudioClip.Create).ToArray());
+		Set(controller, "SFXClip", new[] { "321", "Splash Entry", "Go Signal" }.Select(AudioClip.Create).ToArray());
+	}
+
+	#endregion
+
+	#region main menu
+
+	static T Screen<T>(string name, Transform parent, bool active = false) where T : BaseBehaviourScript
+	{
+		var go = Node(name, parent);
+		if (!active)
+			go.SetActive(false);
+		var screen = go.AddComponent<T>();
+		Set(screen, "btn_back", Button("btn_back", go.transform, -8f, 6f));
+		Text("tm_title", go.transform, name, name);
+		return screen;
+	}
+
+	static void CoinsPanel(Transform parent)
+	{
+		Wire(Add<CoinsPanel>("CoinsPanel", parent, 6f, 6f));
+	}
+
+	static void MainMenu()
+	{
+		MainCamera(null);
+		var ui = Node("UI", null).transform;
+		var archive = Add<ControllersArchive>("ControllersArchive", null);
+		var screens = new Dictionary<ControllerTypes, UIViewController>();
+
+		var menu = Screen<MainMenuController>("MainMenu", ui, true);
+		float row = 0f;
+		foreach (var name in new[] { "btn_swim", "btn_howToPlay", "btn_settings", "btn_removeAds", "btn_moreApps" })
+			Set(menu, name, Button(name, menu.transform, 0f, row--));
+		Set(menu, "btn_about", Button("btn_about", menu.transform, -4f, -4f));
+		Set(menu, "btn_gameCenter", Button("btn_gameCenter", menu.transform, 4f, -4f));
+		Wire(menu);
+
+		var about = Screen<AboutController>("About", ui);
+		screens[ControllerTypes.About] = Wire(about);
+
+		var howToPlay = Screen<HowToPlayController>("HowToPlay", ui);
+		var pages = Add<tk2dUIToggleButtonGroup>("tgl_holders", howToPlay.transform);
+		var pageToggles = Enumerable.Range(1, 5).Select(i => Toggle("page_" + i, pages.transform)).ToArray();
+		pages.AddNewToggleButtons(pageToggles);
+		Set(howToPlay, "tgl_holders", pages);
+		Set(howToPlay, "spr_content", Sprite("spr_content", howToPlay.transform, "how_to_play_01"));
+		screens[ControllerTypes.HowToPlay] = Wire(howToPlay);
+
+		var settings = Screen<SettingsController>("Settings", ui);
+		Text("tm_music", settings.transform, "Music", "Music");
+		Text("tm_sound", settings.transform, "Sound", "Sound");
+		screens[ControllerTypes.Settings] = Wire(settings);
+
+		screens[ControllerTypes.GamePlayMode] = Wire(Screen<GamePlayModeController>("GamePlayMode", ui));
+		var practice = Screen<SelectPracticeModeController>("PracticeMode", ui);
+		screens[ControllerTypes.PracticeMode] = Wire(practice);
+
+		screens[ControllerTypes.ChampionShipMode] = Championship<ChampionShipModeController>("ChampionShipMode", ui);
+		screens[ControllerTypes.WorldFinalMode] = Championship<WorldFinalController>("WorldFinalMode", ui);
+
+		var shop = Screen<UpgradeShopController>("UpgradeShop", ui);
+		var equip = new[] { "goggles", "cap", "suit" }.Select(item => Node(item, shop.transform)).ToArray();
+		foreach (var item in equip) {
+			for (int level = 1; level <= 3; level++) {
+				var holder = Toggle(item.name + "_" + level, item.transform, false);
+				Destroy(holder.GetComponent<tk2dUIItem>());
+				holder.onStateGO = Toggle(item.name + "_" + level, holder.transform).gameObject;
+				holder.offStateGO = Toggle(item.name + "_" + level, holder.transform).gameObject;
+			}
+		}
+		Set(shop, "equip", equip);
+		Set(shop, "group", Add<tk2dUIToggleButtonGroup>("group", shop.transform));
+		CoinsPanel(shop.transform);
+		screens[ControllerTypes.UpgradeShop] = Wire(shop);
+
+		var coins = Screen<MoreCoinsController>("MoreCoins", ui);
+		var packs = new List<tk2dUIItem>();
+		int index = 0;
+		foreach (var pack in new[] { "coins_pack500", "coins_pack1500", "coins_pack3500", "coins_pack7500" }) {
+			var button = Button("btn_" + pack, coins.transform, 0f, -index);
+			var price = Add<StorePriceCheker>("price", button.transform);
+			Set(price, "tm_price", Text("tm_price", price.transform, "BUY"));
+			Set(price, "SKU", (InAppsManager.SKU)index++);
+			packs.Add(button);
+		}
+		Set(coins, "pack_button", packs.ToArray());
+		CoinsPanel(coins.transform);
+		screens[ControllerTypes.MoreCoins] = Wire(coins);
+
+		screens[ControllerTypes.MultiplayerMode] = Wire(Screen<MultiplayerModeController>("MultiplayerMode", ui));
+
+		var room = Screen<MultiplayerClientServerController>("MultiplayerCreateSearch", ui);
+		var panels = new[] { "search", "server", "client", "lost" }.Select(panel => Node(panel, room.transform)).ToArray();
+		Set(room, "content", panels);
+		Set(room, "btn_cancel", Button("btn_cancel", panels[0].transform));
+		var raceInfo = Button("btn_raceInfo", panels[1].transform);
+		Text("tm_style", raceInfo.transform);
+		Text("tm_laps", raceInfo.transform);
+		Set(room, "btn_raceInfo", raceInfo);
+		Set(room, "btn_swim", Button("btn_swim", panels[1].transform));
+		Set(room, "tm_names", Enumerable.Range(1, 3).Select(i => Text("tm_name" + i, panels[1].transform)).ToArray());
+		Set(room, "btn_exit", Button("btn_exit", panels[3].transform));
+		screens[ControllerTypes.MultiplayerCreateSearch] = Wire(room);
+
+		var races = Screen<MultiplayerRaceInfoController>("MultiplayerRaceInfo", ui);
+		var info = Button("btn_info", races.transform);
+		Layout(info.gameObject, 6f, 1f);
+		Text("tm_race", info.transform);
+		Set(races, "btn_info", new[] { info });
+		screens[ControllerTypes.MultiplayerRaceInfoController] = Wire(races);
+
+		Set(archive, "controllers", Enum.GetValues(typeof(ControllerTypes)).Cast<ControllerTypes>().Select(t => screens[t]).ToArray());
+		foreach (var type in new[] { ControllerTypes.About, ControllerTypes.HowToPlay, ControllerTypes.Settings, ControllerTypes.WorldFinalMode })
+			EngineHost.MakePrefab(screens[type].gameObject);
+	}
+
+	static void Destroy(UnityEngine.Object obj)
+	{
+		UnityEngine.Object.DestroyImmediate(obj);
+	}
+
+	static T Championship<T>(string name, Transform parent) where T : ChampionShipModeController
+	{
+		var screen = Screen<T>(name, parent);
+		var stage = Node("stage", screen.transform);
+		Layout(stage, 3f, 3f);
+		var item = stage.AddComponent<StageItem>();
+		Set(item, "buttons", new[] { Button("btn_open", stage.transform), Button("btn_complete", stage.transform) });
+		var stars = Node("stars", stage.transform).transform;
+		Set(item, "stars", Enumerable.Range(1, 3).Select(i => Toggle("star" + i, stars)).ToArray());
+		Set(item, "WorldFinal", Hidden(Node("WorldFinal", stage.transform)));
+		Wire(item);
+		EngineHost.MakePrefab(stage);
+		Set(screen, "prefab", item);
+		CoinsPanel(screen.transform);
+		return Wire(screen);
+	}
+
+	#endregion
+
+	#region race
+
+	/// <summary>
+	/// Every clip that Swimmer plays, named "{animation}_{layer}".
+	/// </summary>
+	static readonly string[] Animations = {
+		"start1", "start2", "underwater", "backstroke_underwater", "underwater_breaststroke",
+		"backstroke", "breaststroke", "butterfly", "freestyle", "turn1", "turn2", "turn3", "turn4", "finish"
+	};
+
+	static tk2dSpriteCollectionData[] SpriteCollections(GameObject holder)
+	{
+		var layers = new List<string> { "body", "splashes" };
+		for (int level = 0; level <= 4; level++)
+			layers.AddRange(new[] { "cup" + level, "goggles" + level, "suit" + level });
+		var result = new List<tk2dSpriteCollectionData>();
+		foreach (var animation in Animations) {
+			foreach (var layer in layers) {
+				var collection = holder.AddComponent<tk2dSpriteCollectionData>();
+				collection.spriteCollectionName = animation + "_" + layer;
+				collection.spriteDefinitions = Enumerable.Range(0, 12)
+					.Select(i => new tk2dSpriteDefinition { name = string.Format("{0}_{1:00}", collection.spriteCollectionName, i) })
+					.ToArray();
+				result.Add(collection);
+			}
+		}
+		return result.ToArray();
+	}
+
+	static T Swimmer<T>(string name, Transform parent, float lane) where T : Swimmer
+	{
+		var go = Node(name, parent, -11.19076f, lane);
+		go.SetActive(false);
+		var content = Node("content", go.transform).transform;
+		var swimmer = go.AddComponent<T>();
+		foreach (var layer in new[] { "animBody", "animSuit", "animCap", "animGoggles", "animSplashes" }) {
+			var sprite = Add<tk2dSprite>(layer, content);
+			Field(typeof(Swimmer), layer).SetValue(swimmer, sprite.gameObject.AddComponent<tk2dSpriteAnimator>());
+		}
+		return swimmer;
+	}
+
+	static void Wall(string name, Transform parent, float x)
+	{
+		var wall = Node(name, parent, x, 0f);
+		wall.AddComponent<BoxCollider>().size = new Vector3(20f, 100f, 20f);
+	}
+
+	static void Race()
+	{
+		var camera = MainCamera(null);
+		var tkCamera = camera.gameObject.AddComponent<tk2dCamera>();
+		var follow = camera.gameObject.AddComponent<CameraFollowController>();
+		var pool = Node("pool", null);
+		var poolLayout = pool.AddComponent<tk2dUILayout>();
+		poolLayout.bMin = new Vector3(-17.5f, -20f, 0f);
+		poolLayout.bMax = new Vector3(258f, 20f, 0f);
+		Wall("wall_left", pool.transform, -27.5f);
+		Wall("wall_right", pool.transform, 268f);
+		Set(follow, "pool", poolLayout);
+		Set(follow, "mainCamera", tkCamera);
+		var sky = Sprite("sky", null);
+		sky.gameObject.AddComponent<ScrollSky>();
+
+		var generator = Node("SwimmerGenerateAnimation", null).AddComponent<SwimmerGenerateAnimation>();
+		Set(generator, "data", SpriteCollections(Node("SpriteCollections", null)));
+
+		var lanes = Node("lanes", pool.transform).transform;
+		var swimmers = Enumerable.Range(0, 3).Select(i => (Swimmer)Swimmer<Swimmer>("swimmer" + i, lanes, -4f * i)).ToList();
+		follow.target = swimmers[0].transform;
+		var prefab = Swimmer<SwimmerMultiplayer>("SwimmerMultiplayer", lanes, 0f);
+		EngineHost.MakePrefab(prefab.gameObject);
+
+		var ui = Node("UI", camera.transform).transform;
+		var input = Add<InputController>("InputController", ui);
+		foreach (var panel in new[] { "freeElements", "butterflyElements", "breastElements", "backElements", "freestyleElements" })
+			Field(typeof(InputController), panel).SetValue(input, Node(panel, input.transform));
+		StrokeButtons(input.butterflyElements, SwimmingStyle.Butterfly);
+		StrokeButtons(input.breastElements, SwimmingStyle.Breaststroke);
+		StrokeButtons(input.backElements, SwimmingStyle.Backstroke);
+		StrokeButtons(input.freestyleElements, SwimmingStyle.Freestyle);
+		Set(input, "btn_drive", Button("btn_drive", input.freeElements.transform, 0f, -6f));
+		var turn = Button("btn_turn", ui);
+		turn.gameObject.AddComponent<AnchorPointUI>();
+		Set(input, "btn_turn", Wire(turn.gameObject.AddComponent<TurnButton>()));
+
+		var menu = Wire(Add<GameMenuController>("GameMenu", ui, 0f, 8f));
+		var timer = Wire(Add<Timer>("Timer", ui));
+		var record = Hidden(Node("WorldRecordLine", lanes));
+		record.AddComponent<tk2dSprite>().SetSprite("world_record_line");
+		var message = Hidden(Text("GameMessage", ui).gameObject);
+
+		var popups = Add<PopUpNavigation>("PopUps", ui);
+		var list = new Dictionary<PopUpTypes, PopUpBaseController>();
+		list[PopUpTypes.Pause] = Popup<PopUpPause>("Pause", popups.transform);
+		list[PopUpTypes.Exit] = Popup<PopUpExit>("Exit", popups.transform);
+		list[PopUpTypes.Championship] = Popup<PopUpChampionship>("Championship", popups.transform);
+		list[PopUpTypes.Win] = Popup<PopUpWin>("Win", popups.transform);
+		var win = Popup<PopUpWinChampiomShip>("WinChampionship", popups.transform);
+		Set(win, "tm_coins", Text("tm_coins", Node("coins", win.transform).transform));
+		list[PopUpTypes.WinChampionship] = Wire(win);
+		list[PopUpTypes.WinMultiplayer] = Popup<PopUpWinMultiplayer>("WinMultiplayer", popups.transform);
+		list[PopUpTypes.Waiting] = Popup<WaitingPopUp>("Waiting", popups.transform);
+		list[PopUpTypes.LostConnection] = Popup<LoseConnectionPopUp>("LostConnection", popups.transform);
+		Set(popups, "controllers", Enum.GetValues(typeof(PopUpTypes)).Cast<PopUpTypes>().Select(t => list[t]).ToArray());
+
+		var names = Enumerable.Range(0, 3).Select(i => {
+			var label = Node("playerName" + i, swimmers[i].transform.parent, -11f, -4f * i + 1.5f);
+			Text("tm_name", label.transform);
+			return label;
+		}).ToArray();
+
+		var game = Node("GameController", null).AddComponent<GameControllerMultiplayer>();
+		Set(game, "input", input);
+		Set(game, "menusController", menu);
+		Set(game, "timer", timer);
+		Set(game, "swimmers", swimmers);
+		Set(game, "recordLine", record.AddComponent<WorldRecordLine>());
+		Set(game, "message", message.AddComponent<GameMessageController>());
+		Set(game, "prefabSwimmer", prefab);
+		Set(game, "playersName", names);
+	}
+
+	static void StrokeButtons(GameObject panel, SwimmingStyle style)
+	{
+		foreach (var side in new[] { "left", "right" }) {
+			var holder = Node(side, panel.transform, side == "left" ? -6f : 6f, -3f);
+			var area = holder.AddComponent<tk2dSprite>();
+			area.SetSprite("stroke_area");
+			area.dimensions = new Vector2(8f, 10f);
+			var button = Button("btn_" + side, holder.transform).gameObject.AddComponent<ButtonBreast>();
+			button.area = area;
+			Set(button, "isRight", side == "right");
+			Set(button, "style", style);
+		}
+	}
+
+	static T Popup<T>(string name, Transform parent) where T : PopUpBaseController
+	{
+		var popup = Add<T>(name, parent);
+		var font = new Font("Arial");
+		foreach (var field in new[] { "myFont", "myFontTexture", "postTexture" }) {
+			var info = typeof(T).GetField(field, AllFields) ?? (typeof(T).BaseType.GetField(field, AllFields));
+			if (info == null)
+				continue;
+			info.SetValue(popup, field == "myFont" ? font : field == "myFontTexture" ? font.material.mainTexture : (object)new Texture2D(512, 512));
+		}
+		return Wire(popup);
+	}
+
+	#endregion
+}

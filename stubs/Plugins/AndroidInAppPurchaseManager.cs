@@ -1,0 +1,113 @@
+// Stand-in for the Android billing plug-in: the store connects, nothing is owned, every purchase answers not paid
+// (a failed BillingResult) and no store price is known. Only a test's own TestAnswersPaid = true makes purchases paid.
+using System.Collections.Generic;
+using UnionAssets.FLE;
+
+public class AndroidInAppPurchaseManager : SA_Singleton<AndroidInAppPurchaseManager> {
+
+	/// <summary>
+	/// FOR TESTS ONLY: while true, purchase answers paid (the product becomes owned) and consume
+	/// succeeds for an owned product. Nothing in the game or the start sets it.
+	/// </summary>
+	public static bool TestAnswersPaid = false;
+
+	/// <summary>Response code of a purchase that was not paid.</summary>
+	const int NOT_PAID = 1;
+	/// <summary>Response code of consuming a product that is not owned.</summary>
+	const int ITEM_NOT_OWNED = 8;
+
+	readonly List<string> productIds = new List<string>();
+	readonly AndroidInventory _inventory = new AndroidInventory();
+	bool _IsInventoryLoaded;
+
+	public AndroidInventory inventory { get { return _inventory; } }
+	public bool IsInventoryLoaded { get { return _IsInventoryLoaded; } }
+
+	public void addProduct(string SKU) {
+		if (!productIds.Contains(SKU))
+			productIds.Add(SKU);
+	}
+
+	/// <summary>Connects at once: "on_billing_setup_finished" with a successful result.</summary>
+	public void loadStore(string base64EncodedPublicKey) {
+		dispatch("on_billing_setup_finished", new BillingResult(0, "Setup successful."));
+	}
+
+	/// <summary>The inventory loads at once, holding no product details (no store price is known).</summary>
+	public void retrieveProducDetails() {
+		_IsInventoryLoaded = true;
+		dispatch("on_retrieve_produc_finished", new BillingResult(0, "Inventory loaded."));
+	}
+
+	public void purchase(string SKU) {
+		if (!TestAnswersPaid) {
+			dispatch("on_product_purchased", new BillingResult(NOT_PAID, "Not paid: there is no store payment here."));
+			return;
+		}
+		GooglePurchaseTemplate bought = new GooglePurchaseTemplate(SKU);
+		_inventory.purchases.Add(bought);
+		dispatch("on_product_purchased", new BillingResult(0, "Purchase successful.", bought));
+	}
+
+	public void consume(string SKU) {
+		GooglePurchaseTemplate owned = _inventory.GetPurchaseDetails(SKU);
+		if (owned == null) {
+			dispatch("on_product_consumed", new BillingResult(ITEM_NOT_OWNED, "Item not owned."));
+			return;
+		}
+		_inventory.purchases.Remove(owned);
+		dispatch("on_product_consumed", new BillingResult(0, "Consume successful.", owned));
+	}
+}
+
+/// <summary>What the store knows: product details (none here) and the owned purchases.</summary>
+public class AndroidInventory {
+	public readonly List<GoogleProductTemplate> products = new List<GoogleProductTemplate>();
+	public readonly List<GooglePurchaseTemplate> purchases = new List<GooglePurchaseTemplate>();
+
+	public bool IsProductPurchased(string SKU) {
+		return GetPurchaseDetails(SKU) != null;
+	}
+
+	public GooglePurchaseTemplate GetPurchaseDetails(string SKU) {
+		return purchases.Find(p => p.SKU == SKU);
+	}
+
+	/// <summary>The product's store details; null here, as no store price is known.</summary>
+	public GoogleProductTemplate GetProductDetails(string SKU) {
+		return products.Find(p => p.SKU == SKU);
+	}
+}
+
+/// <summary>The answer of a store call: response 0 is success.</summary>
+public class BillingResult {
+	public readonly int response;
+	public readonly string message;
+	public readonly GooglePurchaseTemplate purchase;
+
+	public BillingResult(int response, string message, GooglePurchaseTemplate purchase = null) {
+		this.response = response;
+		this.message = message;
+		this.purchase = purchase;
+	}
+
+	public bool isSuccess { get { return response == 0; } }
+	public bool isFailure { get { return !isSuccess; } }
+}
+
+/// <summary>One owned purchase.</summary>
+public class GooglePurchaseTemplate {
+	public readonly string SKU;
+
+	public GooglePurchaseTemplate(string SKU) {
+		this.SKU = SKU;
+	}
+}
+
+/// <summary>A product's store details (never filled here).</summary>
+public class GoogleProductTemplate {
+	public string SKU;
+	public string title;
+	public string priceAmountMicros;
+	public string priceCurrencyCode;
+}
