@@ -384,6 +384,7 @@ public static class Scenes
 		Set(follow, "pool", poolLayout);
 		Set(follow, "mainCamera", tkCamera);
 		var sky = Sprite("sky", null);
+		sky.gameObject.AddComponent<Renderer>().material = new Material("sky");
 		sky.gameObject.AddComponent<ScrollSky>();
 
 		var generator = Node("SwimmerGenerateAnimation", null).AddComponent<SwimmerGenerateAnimation>();
@@ -461,7 +462,7 @@ public static class Scenes
 
 	static T Popup<T>(string name, Transform parent) where T : PopUpBaseController
 	{
-		var popup = Add<T>(name, parent);
+		var popup = Hidden(Node(name, parent)).AddComponent<T>();
 		var font = new Font("Arial");
 		foreach (var field in new[] { "myFont", "myFontTexture", "postTexture" }) {
 			var info = typeof(T).GetField(field, AllFields) ?? (typeof(T).BaseType.GetField(field, AllFields));

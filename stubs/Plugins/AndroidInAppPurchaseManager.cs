@@ -16,16 +16,16 @@ public class AndroidInAppPurchaseManager : SA_Singleton<AndroidInAppPurchaseMana
 	/// <summary>Response code of consuming a product that is not owned.</summary>
 	const int ITEM_NOT_OWNED = 8;
 
-	readonly List<string> productIds = new List<string>();
 	readonly AndroidInventory _inventory = new AndroidInventory();
-	bool _IsInventoryLoaded;
 
 	public AndroidInventory inventory { get { return _inventory; } }
-	public bool IsInventoryLoaded { get { return _IsInventoryLoaded; } }
+	/// <summary>Never: the store's details, prices among them, are not to be had.</summary>
+	public bool IsInventoryLoaded { get { return false; } }
 
+	/// <summary>The product is known by its SKU alone: no title or price comes from a store.</summary>
 	public void addProduct(string SKU) {
-		if (!productIds.Contains(SKU))
-			productIds.Add(SKU);
+		if (_inventory.GetProductDetails(SKU) == null)
+			_inventory.products.Add(new GoogleProductTemplate { SKU = SKU, title = SKU });
 	}
 
 	/// <summary>Connects at once: "on_billing_setup_finished" with a successful result.</summary>
@@ -33,9 +33,8 @@ public class AndroidInAppPurchaseManager : SA_Singleton<AndroidInAppPurchaseMana
 		dispatch("on_billing_setup_finished", new BillingResult(0, "Setup successful."));
 	}
 
-	/// <summary>The inventory loads at once, holding no product details (no store price is known).</summary>
+	/// <summary>The inventory answers at once with what is owned; no store price is known.</summary>
 	public void retrieveProducDetails() {
-		_IsInventoryLoaded = true;
 		dispatch("on_retrieve_produc_finished", new BillingResult(0, "Inventory loaded."));
 	}
 
@@ -60,7 +59,7 @@ public class AndroidInAppPurchaseManager : SA_Singleton<AndroidInAppPurchaseMana
 	}
 }
 
-/// <summary>What the store knows: product details (none here) and the owned purchases.</summary>
+/// <summary>What the store knows: the added products (no prices) and the owned purchases.</summary>
 public class AndroidInventory {
 	public readonly List<GoogleProductTemplate> products = new List<GoogleProductTemplate>();
 	public readonly List<GooglePurchaseTemplate> purchases = new List<GooglePurchaseTemplate>();
@@ -73,7 +72,7 @@ public class AndroidInventory {
 		return purchases.Find(p => p.SKU == SKU);
 	}
 
-	/// <summary>The product's store details; null here, as no store price is known.</summary>
+	/// <summary>The added product of that SKU, without a price.</summary>
 	public GoogleProductTemplate GetProductDetails(string SKU) {
 		return products.Find(p => p.SKU == SKU);
 	}
@@ -104,7 +103,7 @@ public class GooglePurchaseTemplate {
 	}
 }
 
-/// <summary>A product's store details (never filled here).</summary>
+/// <summary>A product's details: its SKU and title; no price is filled here.</summary>
 public class GoogleProductTemplate {
 	public string SKU;
 	public string title;

@@ -1,4 +1,4 @@
-// Stand-in for the engine's script attributes (UnityEngine): serialization and editor marks, and RequireComponent.
+// Stand-in for the engine's script attributes (UnityEngine): serialized fields, inspector marks and RequireComponent.
 using System;
 
 namespace UnityEngine {

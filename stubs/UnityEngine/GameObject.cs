@@ -1,4 +1,4 @@
-// Stand-in for the engine's GameObject (UnityEngine): components, activation, layer and tag.
+// Stand-in for the engine's GameObject (UnityEngine): components, activation and layer.
 using System;
 using System.Collections.Generic;
 
