@@ -86,7 +86,7 @@ currentStage = PlayerAttributes.Instance.GetStageValue(values[(int)style]);
 			break;
 
 			case GamePlayMode.Championship:
-				currentStage = PlayerAttributes.StageChoosed;
+				currentStage = PlayerAttributes.Instance.GetStageValue(PlayerAttributes.StageChoosed.level);
 				style = currentStage.settings.swimmingStyles[0];
 				bestTime = currentStage.bestTime;
 				for (int i = 0; i < this.swimmers.Count; i++)

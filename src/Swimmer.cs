@@ -494,24 +494,24 @@ public class Swimmer : MonoBehaviourExt
         suitLevel = PlayerAttributes.Instance.GetLevelForItem(
             UpgradeItems.Suits);
 
-        // Only the player earns a gear bonus, and only from levels above 1. For example, goggles
-        // at 5 plus a suit at 10 gives 0.15. The opponent branch leaves bonus untouched.
+        // Only the player earns a gear bonus, from every owned level (0 means none). For example,
+        // goggles at 5 plus a suit at 10 gives 0.15. The opponent branch leaves bonus untouched.
         if (currentAISettings == null)
         {
             bonus = 0;
-            if (gogglesLevel > 1)
+            if (gogglesLevel > 0)
             {
                 bonus += UpgradeShopSettings.GetItem(
                     UpgradeItems.Goggles, gogglesLevel).bonus
                          / 100f;
             }
-            if (capLevel > 1)
+            if (capLevel > 0)
             {
                 bonus += UpgradeShopSettings.GetItem(
                     UpgradeItems.Cap, capLevel).bonus
                          / 100f;
             }
-            if (suitLevel > 1)
+            if (suitLevel > 0)
             {
                 bonus += UpgradeShopSettings.GetItem(
                     UpgradeItems.Suits, suitLevel).bonus

@@ -24,13 +24,9 @@ public class UINavigationController : Singleton<UINavigationController> {
 	}
 
 	/// <summary>
-	/// Forgets the stack; screens made for one visit that are still alive go away.
+	/// Forgets the stack (the screens of a former scene went with it).
 	/// </summary>
 	public void ClaerNavigation () {
-		for (int i = 1; i < stack.Count; i++) {
-			if (stack[i] != null && IsCopy(stack[i]))
-				stack[i].dealloc();
-		}
 		stack.Clear();
 	}
 
@@ -45,8 +41,6 @@ public class UINavigationController : Singleton<UINavigationController> {
 		var top = Top;
 		if (top == controller)
 			return;
-		// A screen already further down moves to the top.
-		stack.Remove(controller);
 		if (top != null) {
 			top.gameObject.SetActive(false);
 			top.viewDidDisappear(animated);

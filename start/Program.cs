@@ -143,7 +143,7 @@ public static class Program
 	static tk2dUIItem FindButton(string name, int n)
 	{
 		var items = EngineHost.AllGameObjects()
-			.Where(g => g.name == name && g.activeInHierarchy)
+			.Where(g => (g.name == name || g.name == name + "(Clone)") && g.activeInHierarchy)
 			.Select(g => g.GetComponent<tk2dUIItem>())
 			.Where(i => i != null && i.enabled)
 			.ToList();
@@ -169,7 +169,8 @@ public static class Program
 		tk2dUIManager.Instance.HostTouch(item, TouchPhase.Began, point);
 		Frames(1, pace);
 		tk2dUIManager.Instance.HostTouch(item, TouchPhase.Ended, point);
-		Frames(1, pace);
+		// One frame more: a screen that the tap opened runs its Start at the next frame.
+		Frames(2, pace);
 	}
 
 	static void Drag(string name, float dx, float dy, bool pace)
@@ -177,13 +178,16 @@ public static class Program
 		var item = FindButton(name, 1);
 		if (item == null)
 			return;
-		var start = item.transform.position;
-		tk2dUIManager.Instance.HostTouch(item, TouchPhase.Began, ScreenPoint(start));
+		// The finger moves on the screen: a camera that follows the swimmer does not shorten it.
+		var start = ScreenPoint(item.transform.position);
+		var move = ScreenPoint(item.transform.position + new Vector3(dx, dy, 0f)) - start;
+		tk2dUIManager.Instance.HostTouch(item, TouchPhase.Began, start);
 		Frames(1, pace);
-		const int steps = 5;
-		var point = ScreenPoint(start);
+		// 5 frames in all, within the 0.1 s in which a breaststroke's two hands must let go.
+		const int steps = 3;
+		var point = start;
 		for (int i = 1; i <= steps; i++) {
-			point = ScreenPoint(start + new Vector3(dx, dy, 0f) * i / steps);
+			point = start + move * i / steps;
 			tk2dUIManager.Instance.HostTouch(item, TouchPhase.Moved, point);
 			Frames(1, pace);
 		}
@@ -192,8 +196,8 @@ public static class Program
 	}
 
 	/// <summary>
-	/// What is on screen: each active text as shown, each active sprite's name, each active
-	/// button's name and the open popups.
+	/// What is on screen: each active text as shown, each active sprite's name, each progress
+	/// bar's value, each active button's name and the open popups.
 	/// </summary>
 	public static string Screen()
 	{
@@ -205,6 +209,9 @@ public static class Program
 			var sprite = go.GetComponent<tk2dSprite>();
 			if (sprite != null && !string.IsNullOrEmpty(sprite.CurrentSpriteName))
 				text.AppendLine("sprite " + go.name + ": " + sprite.CurrentSpriteName);
+			var bar = go.GetComponent<tk2dUIProgressBar>();
+			if (bar != null)
+				text.AppendLine("bar " + go.name + ": " + bar.Value.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture));
 			var item = go.GetComponent<tk2dUIItem>();
 			if (item != null && item.enabled)
 				text.AppendLine("button " + go.name);

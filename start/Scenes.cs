@@ -39,7 +39,7 @@ public static class Scenes
 	static tk2dTextMesh Text(string name, Transform parent, string text = "", string key = null)
 	{
 		var mesh = Add<tk2dTextMesh>(name, parent);
-		mesh.maxChars = 255;
+		mesh.maxChars = 512;
 		mesh.text = text;
 		if (key != null)
 			mesh.gameObject.AddComponent<LocalizationText>().keyForLocalization = key;
@@ -233,6 +233,12 @@ public static class Scenes
 		var settings = Screen<SettingsController>("Settings", ui);
 		Text("tm_music", settings.transform, "Music", "Music");
 		Text("tm_sound", settings.transform, "Sound", "Sound");
+		foreach (var name in new[] { "music", "sound", "ipod" }) {
+			var toggle = Toggle("btn_" + name, settings.transform);
+			toggle.onStateGO.AddComponent<tk2dSprite>().SetSprite(name + "_on");
+			toggle.offStateGO.AddComponent<tk2dSprite>().SetSprite(name + "_off");
+			Set(settings, "btn_" + name, toggle);
+		}
 		screens[ControllerTypes.Settings] = Wire(settings);
 
 		screens[ControllerTypes.GamePlayMode] = Wire(Screen<GamePlayModeController>("GamePlayMode", ui));
@@ -254,8 +260,8 @@ public static class Scenes
 		}
 		Set(shop, "equip", equip);
 		Set(shop, "group", Add<tk2dUIToggleButtonGroup>("group", shop.transform));
-		CoinsPanel(shop.transform);
 		screens[ControllerTypes.UpgradeShop] = Wire(shop);
+		CoinsPanel(shop.transform);
 
 		var coins = Screen<MoreCoinsController>("MoreCoins", ui);
 		var packs = new List<tk2dUIItem>();
@@ -263,7 +269,7 @@ public static class Scenes
 		foreach (var pack in new[] { "coins_pack500", "coins_pack1500", "coins_pack3500", "coins_pack7500" }) {
 			var button = Button("btn_" + pack, coins.transform, 0f, -index);
 			var price = Add<StorePriceCheker>("price", button.transform);
-			Set(price, "tm_price", Text("tm_price", price.transform, "BUY"));
+			Set(price, "tm_price", Text("tm_price", price.transform, "BUY", "Buy"));
 			Set(price, "SKU", (InAppsManager.SKU)index++);
 			packs.Add(button);
 		}
@@ -309,10 +315,17 @@ public static class Scenes
 		var stage = Node("stage", screen.transform);
 		Layout(stage, 3f, 3f);
 		var item = stage.AddComponent<StageItem>();
+		// The label first, so that `screen` lists each stage's name before its button and stars.
+		Set(item, "tm_stage", Text("tm_stage", stage.transform));
 		Set(item, "buttons", new[] { Button("btn_open", stage.transform), Button("btn_complete", stage.transform) });
 		var stars = Node("stars", stage.transform).transform;
-		Set(item, "stars", Enumerable.Range(1, 3).Select(i => Toggle("star" + i, stars)).ToArray());
-		Set(item, "WorldFinal", Hidden(Node("WorldFinal", stage.transform)));
+		Set(item, "stars", Enumerable.Range(1, 3).Select(i => {
+			var star = Add<tk2dUIToggleButton>("star" + i, stars);
+			star.onStateGO = Sprite("on", star.transform, "star_on").gameObject;
+			star.offStateGO = Sprite("off", star.transform, "star_off").gameObject;
+			return star;
+		}).ToArray());
+		Set(item, "WorldFinal", Hidden(Sprite("WorldFinal", stage.transform, "world_final").gameObject));
 		Wire(item);
 		EngineHost.MakePrefab(stage);
 		Set(screen, "prefab", item);
@@ -404,13 +417,16 @@ public static class Scenes
 		StrokeButtons(input.breastElements, SwimmingStyle.Breaststroke);
 		StrokeButtons(input.backElements, SwimmingStyle.Backstroke);
 		StrokeButtons(input.freestyleElements, SwimmingStyle.Freestyle);
-		Set(input, "btn_drive", Button("btn_drive", input.freeElements.transform, 0f, -6f));
+		Set(input, "btn_drive", Button("btn_drive", input.transform, 0f, -6f));
 		var turn = Button("btn_turn", ui);
 		turn.gameObject.AddComponent<AnchorPointUI>();
 		Set(input, "btn_turn", Wire(turn.gameObject.AddComponent<TurnButton>()));
 
 		var menu = Wire(Add<GameMenuController>("GameMenu", ui, 0f, 8f));
-		var timer = Wire(Add<Timer>("Timer", ui));
+		var timer = Add<Timer>("Timer", ui);
+		Set(timer, "text", Sprite("text", timer.transform, "ready").gameObject);
+		Set(timer, "splash", Hidden(Sprite("splash", timer.transform, "go").gameObject));
+		Wire(timer);
 		var record = Hidden(Node("WorldRecordLine", lanes));
 		record.AddComponent<tk2dSprite>().SetSprite("world_record_line");
 		var message = Hidden(Text("GameMessage", ui).gameObject);
@@ -421,9 +437,13 @@ public static class Scenes
 		list[PopUpTypes.Exit] = Popup<PopUpExit>("Exit", popups.transform);
 		list[PopUpTypes.Championship] = Popup<PopUpChampionship>("Championship", popups.transform);
 		list[PopUpTypes.Win] = Popup<PopUpWin>("Win", popups.transform);
-		var win = Popup<PopUpWinChampiomShip>("WinChampionship", popups.transform);
-		Set(win, "tm_coins", Text("tm_coins", Node("coins", win.transform).transform));
-		list[PopUpTypes.WinChampionship] = Wire(win);
+		list[PopUpTypes.WinChampionship] = Popup<PopUpWinChampiomShip>("WinChampionship", popups.transform, win => {
+			Set(win, "tm_coins", Text("tm_coins", Node("coins", win.transform).transform));
+			Set(win, "first", Sprite("first", win.transform, "first_place").gameObject);
+			var second = Node("second", win.transform);
+			Set(win, "second", second);
+			Set(win, "tm_place", Text("tm_place", second.transform));
+		});
 		list[PopUpTypes.WinMultiplayer] = Popup<PopUpWinMultiplayer>("WinMultiplayer", popups.transform);
 		list[PopUpTypes.Waiting] = Popup<WaitingPopUp>("Waiting", popups.transform);
 		list[PopUpTypes.LostConnection] = Popup<LoseConnectionPopUp>("LostConnection", popups.transform);
@@ -446,23 +466,32 @@ public static class Scenes
 		Set(game, "playersName", names);
 	}
 
+	/// <summary>
+	/// The hands' areas. Breaststroke's stand upside down with the buttons at their far end, so its
+	/// stroke (from the start to ButtonBreast's mark 2.5 off the area's middle) pulls down.
+	/// </summary>
 	static void StrokeButtons(GameObject panel, SwimmingStyle style)
 	{
+		bool breast = style == SwimmingStyle.Breaststroke;
 		foreach (var side in new[] { "left", "right" }) {
 			var holder = Node(side, panel.transform, side == "left" ? -6f : 6f, -3f);
+			if (breast)
+				holder.transform.localScale = new Vector3(1f, -1f, 1f);
 			var area = holder.AddComponent<tk2dSprite>();
-			area.SetSprite("stroke_area");
+			area.SetSprite(style.ToString().ToLower() + "_area");
 			area.dimensions = new Vector2(8f, 10f);
-			var button = Button("btn_" + side, holder.transform).gameObject.AddComponent<ButtonBreast>();
+			var button = Button("btn_" + side, holder.transform, 0f, breast ? -4f : 0f).gameObject.AddComponent<ButtonBreast>();
 			button.area = area;
 			Set(button, "isRight", side == "right");
 			Set(button, "style", style);
 		}
 	}
 
-	static T Popup<T>(string name, Transform parent) where T : PopUpBaseController
+	static T Popup<T>(string name, Transform parent, Action<T> setup = null) where T : PopUpBaseController
 	{
 		var popup = Hidden(Node(name, parent)).AddComponent<T>();
+		if (setup != null)
+			setup(popup);
 		var font = new Font("Arial");
 		foreach (var field in new[] { "myFont", "myFontTexture", "postTexture" }) {
 			var info = typeof(T).GetField(field, AllFields) ?? (typeof(T).BaseType.GetField(field, AllFields));

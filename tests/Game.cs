@@ -55,6 +55,13 @@ public class Game : IDisposable
 		return output.ToString().Substring(start);
 	}
 
+	/// <summary>
+	/// Everything the game printed since it started.
+	/// </summary>
+	public string Output {
+		get { return output.ToString(); }
+	}
+
 	public string Screen()
 	{
 		return Program.Screen();

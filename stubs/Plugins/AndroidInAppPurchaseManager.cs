@@ -1,5 +1,6 @@
 // Stand-in for the Android billing plug-in: the store connects, nothing is owned, every purchase answers not paid
 // (a failed BillingResult) and no store price is known. Only a test's own TestAnswersPaid = true makes purchases paid.
+// As the store does, each call answers on the next frame, not inside the call.
 using System.Collections.Generic;
 using UnionAssets.FLE;
 
@@ -17,6 +18,7 @@ public class AndroidInAppPurchaseManager : SA_Singleton<AndroidInAppPurchaseMana
 	const int ITEM_NOT_OWNED = 8;
 
 	readonly AndroidInventory _inventory = new AndroidInventory();
+	readonly List<CEvent> answers = new List<CEvent>();
 
 	public AndroidInventory inventory { get { return _inventory; } }
 	/// <summary>Never: the store's details, prices among them, are not to be had.</summary>
@@ -56,6 +58,18 @@ public class AndroidInAppPurchaseManager : SA_Singleton<AndroidInAppPurchaseMana
 		}
 		_inventory.purchases.Remove(owned);
 		dispatch("on_product_consumed", new BillingResult(0, "Consume successful.", owned));
+	}
+
+	/// <summary>Keeps the answer for the next frame.</summary>
+	new void dispatch(string eventName, object data) {
+		answers.Add(new CEvent(eventName, data));
+	}
+
+	void Update() {
+		CEvent[] due = answers.ToArray();
+		answers.Clear();
+		foreach (CEvent e in due)
+			base.dispatch(e.name, e.data);
 	}
 }
 

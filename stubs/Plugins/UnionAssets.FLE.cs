@@ -1,5 +1,6 @@
-// Replacement for the Android plug-in's event kit (UnionAssets.FLE): named events carrying one data object, and the dispatcher base.
+// Replacement for the Android plug-in's event kit (UnionAssets.FLE): named events carrying one data object, and the dispatcher on an object.
 using System.Collections.Generic;
+using UnityEngine;
 
 namespace UnionAssets.FLE {
 
@@ -17,7 +18,7 @@ namespace UnionAssets.FLE {
 	public delegate void DataEventHandlerFunction(CEvent e);
 
 	/// <summary>Keeps listeners by event name (a listener added twice is kept once) and calls them, in the order added, on dispatch.</summary>
-	public class EventDispatcherBase {
+	public class EventDispatcher : MonoBehaviour {
 		readonly Dictionary<string, List<DataEventHandlerFunction>> listeners = new Dictionary<string, List<DataEventHandlerFunction>>();
 
 		public void addEventListener(string eventName, DataEventHandlerFunction handler) {

@@ -2,7 +2,7 @@
 using System;
 
 namespace UnityEngine {
-	public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
+	public enum TextureFormat { RGBA32 = 4 }
 
 	public class Texture : Object {
 		public int width { get; protected set; }
