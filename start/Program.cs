@@ -26,8 +26,6 @@ public static class Program
 		});
 		reader.IsBackground = true;
 		reader.Start();
-		var clock = Stopwatch.StartNew();
-		long frames = 0;
 		while (!EngineHost.QuitRequested) {
 			string command;
 			if (lines.TryTake(out command)) {
@@ -36,7 +34,7 @@ public static class Program
 			}
 			if (lines.IsCompleted)
 				break;
-			Frame(true, clock, ref frames);
+			Frame(true);
 		}
 		return 0;
 	}
@@ -51,35 +49,33 @@ public static class Program
 		EngineHost.Frame();
 	}
 
-	static Stopwatch paceClock;
-	static long pacedFrames;
+	static readonly Stopwatch clock = new Stopwatch();
+	static long frames;
 
-	static void Frame(bool pace, Stopwatch clock, ref long frames)
+	/// <summary>
+	/// One frame; paced, it waits for the clock, and after a long stall it starts counting anew.
+	/// </summary>
+	static void Frame(bool pace)
 	{
 		EngineHost.Frame();
 		if (!pace)
 			return;
+		if (!clock.IsRunning)
+			clock.Start();
 		frames++;
 		var ahead = frames * FrameTime * 1000.0 - clock.Elapsed.TotalMilliseconds;
-		if (ahead > 0)
+		if (ahead > 0) {
 			Thread.Sleep((int)ahead);
+		} else if (ahead < -250) {
+			clock.Restart();
+			frames = 0;
+		}
 	}
 
 	static void Frames(int count, bool pace)
 	{
-		if (paceClock == null) {
-			paceClock = Stopwatch.StartNew();
-			pacedFrames = 0;
-		}
-		if (!pace) {
-			for (int i = 0; i < count; i++)
-				EngineHost.Frame();
-			return;
-		}
-		paceClock.Restart();
-		pacedFrames = 0;
 		for (int i = 0; i < count && !EngineHost.QuitRequested; i++)
-			Frame(true, paceClock, ref pacedFrames);
+			Frame(pace);
 	}
 
 	/// <summary>

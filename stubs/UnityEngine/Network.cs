@@ -121,17 +121,11 @@ namespace UnityEngine {
 			clockOffset = 0;
 		}
 
-		/// <summary>Lets the other copies make this prefab by name when one copy calls Network.Instantiate with it
-		/// (Network.Instantiate registers its prefab too).</summary>
-		public static void RegisterPrefab(GameObject prefab) {
-			prefabs[prefab.name] = prefab;
-		}
-
-		/// <summary>Makes the prefab here, owned by this copy, and in every other copy (also in those that join later);
-		/// OnNetworkInstantiate is sent to the new object's scripts in each.</summary>
+		/// <summary>Makes the prefab here, owned by this copy, and in every other copy that made it too (also in those
+		/// that join later); OnNetworkInstantiate is sent to the new object's scripts in each.</summary>
 		public static Object Instantiate(Object prefab, Vector3 position, Quaternion rotation, int group) {
 			GameObject original = GameObjectOf(prefab);
-			RegisterPrefab(original);
+			prefabs[original.name] = original;
 			Object clone = Object.Instantiate(prefab, position, rotation);
 			var id = new NetworkViewID(InstantiatedViews * (player.index + 2) + ++nextView, player);
 			NetworkView view = Spawned(GameObjectOf(clone), id, group);
@@ -142,7 +136,7 @@ namespace UnityEngine {
 				w.Write(rotation.w);
 				w.Write(group);
 			});
-			Call(view.gameObject, "OnNetworkInstantiate", new object[] { new NetworkMessageInfo(player, time, view) });
+			Call(view.gameObject, "OnNetworkInstantiate", new object[] { new NetworkMessageInfo(player, time) });
 			return clone;
 		}
 
@@ -215,7 +209,7 @@ namespace UnityEngine {
 				if (!view.isMine || !view.enabled)
 					continue;
 				var values = new List<float>();
-				var info = new NetworkMessageInfo(player, time, view);
+				var info = new NetworkMessageInfo(player, time);
 				Call(view.gameObject, "OnSerializeNetworkView", new object[] { new BitStream(values, true), info });
 				if (values.Count > 0)
 					Send(Kind.State, RPCMode.Others, view.viewID, view.group, w => {
@@ -309,7 +303,7 @@ namespace UnityEngine {
 				int group = r.ReadInt32();
 				if (known) {
 					view = Spawned(GameObjectOf(Object.Instantiate(prefab, position, rotation)), id, group);
-					Call(view.gameObject, "OnNetworkInstantiate", new object[] { new NetworkMessageInfo(sender, time, view) });
+					Call(view.gameObject, "OnNetworkInstantiate", new object[] { new NetworkMessageInfo(sender, time) });
 				}
 				break;
 			case Kind.State:
@@ -318,7 +312,7 @@ namespace UnityEngine {
 				for (int n = r.ReadInt32(); n > 0; n--)
 					values.Add(r.ReadSingle());
 				if (view != null && !view.isMine)
-					Call(view.gameObject, "OnSerializeNetworkView", new object[] { new BitStream(values, false), new NetworkMessageInfo(sender, timestamp, view) });
+					Call(view.gameObject, "OnSerializeNetworkView", new object[] { new BitStream(values, false), new NetworkMessageInfo(sender, timestamp) });
 				break;
 			}
 		}

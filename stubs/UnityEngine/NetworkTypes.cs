@@ -31,7 +31,6 @@ namespace UnityEngine {
 		internal NetworkViewID(int id, NetworkPlayer owner) { this.id = id; ownerPlayer = owner; }
 
 		public NetworkPlayer owner { get { return ownerPlayer; } }
-		public override string ToString() { return "ViewID " + id; }
 	}
 
 	public enum RPCMode { Server, Others, OthersBuffered, All, AllBuffered }
@@ -50,17 +49,14 @@ namespace UnityEngine {
 	public struct NetworkMessageInfo {
 		readonly NetworkPlayer from;
 		readonly double time;
-		readonly NetworkView view;
 
-		internal NetworkMessageInfo(NetworkPlayer sender, double timestamp, NetworkView view) {
+		internal NetworkMessageInfo(NetworkPlayer sender, double timestamp) {
 			from = sender;
 			time = timestamp;
-			this.view = view;
 		}
 
 		public NetworkPlayer sender { get { return from; } }
 		public double timestamp { get { return time; } }
-		public NetworkView networkView { get { return view; } }
 	}
 
 	/// <summary>The values OnSerializeNetworkView writes in the owner's copy and reads, in the same order, in the others.</summary>
@@ -74,7 +70,6 @@ namespace UnityEngine {
 		}
 
 		public bool isWriting { get; private set; }
-		public bool isReading { get { return !isWriting; } }
 
 		public void Serialize(ref float value) {
 			if (isWriting)
