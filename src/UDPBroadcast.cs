@@ -32,12 +32,12 @@ public class UDPBroadcast {
 	}
 
 	/// <summary>
-	/// Rooms can be found when the broadcast address is this machine, or when a network interface
-	/// other than loopback is up.
+	/// Rooms can be found when an interface that reaches the broadcast address is up: loopback when
+	/// the address is this machine, any other one for a network.
 	/// </summary>
 	public static bool IsNetworkAvailable() {
-		return IPAddress.IsLoopback(Address) || NetworkInterface.GetAllNetworkInterfaces().Any(
-			n => n.OperationalStatus == OperationalStatus.Up && n.NetworkInterfaceType != NetworkInterfaceType.Loopback);
+		return NetworkInterface.GetAllNetworkInterfaces().Any(n => n.OperationalStatus == OperationalStatus.Up
+			&& (n.NetworkInterfaceType != NetworkInterfaceType.Loopback || IPAddress.IsLoopback(Address)));
 	}
 
 	public static bool IsInternetAvailable {

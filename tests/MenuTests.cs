@@ -1,3 +1,6 @@
+using AppContext = System.AppContext;
+using System.Diagnostics;
+using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using UnityEngine;
@@ -239,6 +242,29 @@ public class MenuTests
 			game.Run("tap btn_back");
 			Assert.Equal("Main Menu", Title(game));
 			Assert.False(EngineHost.QuitRequested);
+		}
+	}
+
+	/// <summary>
+	/// A copy of the program in a network namespace of its own, where no interface is up.
+	/// </summary>
+	[Fact]
+	public void WithoutANetworkMultiplayerAndFacebookLoginOnlyAlert()
+	{
+		var start = new ProcessStartInfo("unshare", "-rn dotnet " + Path.Combine(AppContext.BaseDirectory, "SwimGame.dll")) {
+			RedirectStandardInput = true, RedirectStandardOutput = true, UseShellExecute = false };
+		start.Environment["PERSISTENT_DATA_PATH"] = Directory.CreateTempSubdirectory("swim").FullName;
+		using (var process = Process.Start(start)) {
+			process.StandardInput.Write("wait 2\ntap btn_swim\ntap btn_multiplayer\nscreen\ntap btn_back\ntap btn_settings\ntap btn_fbSignIn\nscreen\n");
+			process.StandardInput.Close();
+			var output = process.StandardOutput.ReadToEnd();
+			Assert.True(process.WaitForExit(60000));
+			var screens = output.Split("[dialog]");
+			Assert.Equal(3, screens.Length);
+			Assert.StartsWith(" Please check your Wi-fi connection for play multiplayer mode", screens[1]);
+			Assert.Contains("button btn_practice", screens[1]);
+			Assert.StartsWith(" Please check your internet connection", screens[2]);
+			Assert.Contains("text inputLabel: Player", screens[2]);
 		}
 	}
 }
