@@ -256,6 +256,12 @@ public static class Scenes
 				Destroy(holder.GetComponent<tk2dUIItem>());
 				holder.onStateGO = Toggle(item.name + "_" + level, holder.transform).gameObject;
 				holder.offStateGO = Toggle(item.name + "_" + level, holder.transform).gameObject;
+				if (level > 1) {
+					var price = Add<StorePriceCheker>("price", holder.transform);
+					var type = Array.IndexOf(equip, item);
+					Set(price, "tm_price", Text("tm_price", price.transform, UpgradeShopSettings.GetItem((UpgradeItems)type, level).costStr));
+					Set(price, "SKU", (InAppsManager.SKU)(type * 2 + level + 2));
+				}
 			}
 		}
 		Set(shop, "equip", equip);
@@ -434,6 +440,11 @@ public static class Scenes
 		var popups = Add<PopUpNavigation>("PopUps", ui);
 		var list = new Dictionary<PopUpTypes, PopUpBaseController>();
 		list[PopUpTypes.Pause] = Popup<PopUpPause>("Pause", popups.transform);
+		// The pause popup's swimmer keeps swimming while time stands still.
+		var paused = Add<tk2dSprite>("swimming", list[PopUpTypes.Pause].transform).gameObject.AddComponent<tk2dUISpriteAnimator>();
+		paused.Library = generator.animationCollect;
+		paused.defaultClipId = Array.FindIndex(paused.Library.clips, clip => clip.name == "freestyle_body");
+		paused.playAutomatically = true;
 		list[PopUpTypes.Exit] = Popup<PopUpExit>("Exit", popups.transform);
 		list[PopUpTypes.Championship] = Popup<PopUpChampionship>("Championship", popups.transform);
 		list[PopUpTypes.Win] = Popup<PopUpWin>("Win", popups.transform);
