@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Places its object at an anchor of the screen (a corner, an edge's middle or the centre),
-/// moved by AnchorOffsetPixels; the depth is kept.
+/// Places its object at an anchor of the screen (the middle of the left or right edge, or the
+/// centre), moved by AnchorOffsetPixels; the depth is kept.
 /// </summary>
 public class AnchorPointUI : MonoBehaviour {
 
@@ -15,14 +15,9 @@ public class AnchorPointUI : MonoBehaviour {
 
 	public void UpdateLocation () {
 		Camera cam = tk2dUIManager.Instance.GetUICameraForControl(gameObject);
-		if (cam == null)
-			cam = Camera.main;
-		// The anchor's name says where it sits: Lower/Middle/Upper and Left/Center/Right.
-		string anchor = _anchorPoint.ToString();
-		float x = anchor.EndsWith("Left") ? 0f : anchor.EndsWith("Right") ? 1f : 0.5f;
-		float y = anchor.StartsWith("Lower") ? 0f : anchor.StartsWith("Upper") ? 1f : 0.5f;
-		Vector3 screen = new Vector3(x * Screen.width + AnchorOffsetPixels.x,
-		                             y * Screen.height + AnchorOffsetPixels.y,
+		// MiddleLeft, MiddleCenter, MiddleRight: 0, 1/2, 1 of the width.
+		Vector3 screen = new Vector3((int)_anchorPoint / 2f * Screen.width + AnchorOffsetPixels.x,
+		                             0.5f * Screen.height + AnchorOffsetPixels.y,
 		                             transform.position.z - cam.transform.position.z);
 		Vector3 pos = cam.ScreenToWorldPoint(screen);
 		pos.z = transform.position.z;

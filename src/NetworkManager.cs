@@ -81,7 +81,7 @@ public class NetworkManager : Singleton<NetworkManager> {
 	protected override void Awake() {
 		base.Awake();
 		DontDestroyOnLoad(gameObject);
-		NetworkView view = GetComponent<NetworkView>() ?? gameObject.AddComponent<NetworkView>();
+		NetworkView view = gameObject.AddComponent<NetworkView>();
 		view.viewID = new NetworkViewID(ViewId);
 	}
 

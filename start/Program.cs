@@ -97,7 +97,11 @@ public static class Program
 				float.Parse(parts[3], System.Globalization.CultureInfo.InvariantCulture), pace);
 			break;
 		case "key":
-			EngineHost.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), parts[1], true));
+			KeyCode key;
+			if (Enum.TryParse(parts[1], true, out key))
+				EngineHost.PressKey(key);
+			else
+				Console.WriteLine("no key " + parts[1]);
 			Frames(1, pace);
 			break;
 		case "type":

@@ -154,7 +154,6 @@ public static class Scenes
 	static Camera MainCamera(Transform parent)
 	{
 		var camera = Add<Camera>("Main Camera", parent);
-		camera.orthographic = true;
 		camera.orthographicSize = 10f;
 		camera.transform.localPosition = new Vector3(0f, 0f, -10f);
 		return camera;

@@ -1,12 +1,11 @@
 // Replacement for the iTween tween library: a component on the target that eases a value each frame and calls back.
 using System;
 using System.Collections;
-using System.Reflection;
 using UnityEngine;
 
 public class iTween : MonoBehaviour {
 	public enum EaseType { linear, easeOutCubic, easeOutBack }
-	public enum LoopType { none, loop, pingPong }
+	public enum LoopType { none, pingPong }
 
 	enum Kind { ScaleTo, MoveBy, RotateBy, ValueTo }
 
@@ -82,7 +81,7 @@ public class iTween : MonoBehaviour {
 		elapsed += Time.deltaTime;
 		float t = time > 0f ? Mathf.Clamp01(elapsed / time) : 1f;
 		Apply(Ease(backwards ? 1f - t : t));
-		CallBack("onupdate", kind == Kind.ValueTo ? (object)(from.x + (to.x - from.x) * eased) : args["onupdateparams"]);
+		CallBack("onupdate", kind == Kind.ValueTo ? (object)(from.x + (to.x - from.x) * eased) : null);
 		if (t < 1f) return;
 		CallBack("oncomplete", args["oncompleteparams"]);
 		if (loopType == LoopType.none) {
@@ -91,13 +90,12 @@ public class iTween : MonoBehaviour {
 			return;
 		}
 		elapsed = 0f;
-		if (loopType == LoopType.pingPong) backwards = !backwards;
-		else { eased = 0f; if (kind != Kind.MoveBy && kind != Kind.RotateBy) Apply(0f); }
+		backwards = !backwards;
 	}
 
 	void Begin () {
 		started = true;
-		CallBack("onstart", args["onstartparams"]);
+		CallBack("onstart", null);
 		if (kind == Kind.ScaleTo) {
 			from = transform.localScale;
 			to = (Vector3)args["scale"];
@@ -128,19 +126,10 @@ public class iTween : MonoBehaviour {
 		return t;
 	}
 
-	/// <summary>Calls key's delegate, or the method it names on "{key}target" (default: this object).</summary>
+	/// <summary>Calls key's delegate, if any.</summary>
 	void CallBack (string key, object arg) {
-		object callback = args[key];
-		if (callback is Delegate) {
-			Delegate d = (Delegate)callback;
-			if (d.Method.GetParameters().Length == 0) d.DynamicInvoke();
-			else d.DynamicInvoke(arg);
-		} else if (callback is string) {
-			GameObject target = args[key + "target"] as GameObject ?? gameObject;
-			foreach (MonoBehaviour mb in target.GetComponents<MonoBehaviour>()) {
-				MethodInfo m = mb.GetType().GetMethod((string)callback, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-				if (m != null) m.Invoke(mb, m.GetParameters().Length == 0 ? null : new object[] { arg });
-			}
-		}
+		Delegate d = args[key] as Delegate;
+		if (d != null)
+			d.DynamicInvoke(arg);
 	}
 }

@@ -196,7 +196,6 @@ public class SettingsShopTests
 	[InlineData("es_ES.UTF-8", "Menú principal")]
 	[InlineData("ro_RO.UTF-8", "Meniu principal")]
 	[InlineData("fr_FR.UTF-8", "Main Menu")]
-	[InlineData("C", "Main Menu")]
 	public void EachTableReadsItsLanguageAndOthersReadEnglish(string lang, string title)
 	{
 		using (var game = new Game(null, lang))

@@ -105,7 +105,6 @@ public class BillingResult {
 	}
 
 	public bool isSuccess { get { return response == 0; } }
-	public bool isFailure { get { return !isSuccess; } }
 }
 
 /// <summary>One owned purchase.</summary>

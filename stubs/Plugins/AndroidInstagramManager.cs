@@ -3,8 +3,6 @@ using System;
 using UnityEngine;
 
 public enum InstagramPostResult {
-	RESULT_OK,
-	USER_CANCELLED,
 	NO_APPLICATION_INSTALLED
 }
 
@@ -14,7 +12,6 @@ public class AndroidInstagramManager : SA_Singleton<AndroidInstagramManager> {
 
 	/// <summary>Answers at once, on the calling frame, that Instagram is not installed.</summary>
 	public void Share(Texture2D image, string message) {
-		Console.WriteLine("[instagram] not installed, nothing shared");
 		if (OnPostingCompleteAction != null)
 			OnPostingCompleteAction(InstagramPostResult.NO_APPLICATION_INSTALLED);
 	}

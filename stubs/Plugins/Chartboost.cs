@@ -1,21 +1,11 @@
-// Stand-in for the Chartboost ads SDK: holds no ads, so more-apps is never cached; show calls only print.
+// Stand-in for the Chartboost ads SDK: holds no ads, so more-apps is never cached and nothing shows.
 using System;
 
 namespace ChartboostSDK {
 
-	/// <summary>A named place in the app where an ad may show.</summary>
+	/// <summary>A place in the app where an ad may show.</summary>
 	public class CBLocation {
-		public static readonly CBLocation Default = new CBLocation("Default");
-
-		readonly string name;
-
-		CBLocation(string name) {
-			this.name = name;
-		}
-
-		public override string ToString() {
-			return name;
-		}
+		public static readonly CBLocation Default = new CBLocation();
 	}
 
 	public static class Chartboost {
@@ -28,16 +18,13 @@ namespace ChartboostSDK {
 
 		/// <summary>No ads are had, so nothing gets cached and didCacheMoreApps is never raised.</summary>
 		public static void cacheMoreApps(CBLocation location) {
-			Console.WriteLine("[ads] more apps requested for " + location + ": none");
 		}
 
 		public static void showInterstitial(CBLocation location) {
-			Console.WriteLine("[ads] no interstitial to show at " + location);
 		}
 
 		/// <summary>Nothing shows, so the more-apps page counts as closed at once (didCloseMoreApps is raised).</summary>
 		public static void showMoreApps(CBLocation location) {
-			Console.WriteLine("[ads] no more apps to show at " + location);
 			if (didCloseMoreApps != null)
 				didCloseMoreApps(location);
 		}

@@ -1,4 +1,4 @@
-// Replacement for PListManager: reads a property list with plist-cil into Hashtable, ArrayList and plain .NET values.
+// Replacement for PListManager: reads a property list with plist-cil into Hashtable, ArrayList, strings and numbers.
 using System;
 using System.Collections;
 using Claunia.PropertyList;
@@ -46,12 +46,6 @@ public static class PListManager {
 		NSString text = value as NSString;
 		if (text != null)
 			return text.Content;
-		NSDate date = value as NSDate;
-		if (date != null)
-			return date.Date;
-		NSData data = value as NSData;
-		if (data != null)
-			return data.Bytes;
 		return value == null ? null : value.ToString();
 	}
 }

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 public class RevMob {
 
-	public enum Position { Top, Bottom }
+	public enum Position { Top }
 
 	RevMob() {
 	}

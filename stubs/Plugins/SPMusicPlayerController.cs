@@ -15,8 +15,6 @@ public static class SPMusicPlayerController {
 	}
 
 	public static void StopPlay() {
-		if (playing)
-			Console.WriteLine("[music] device music stopped");
 		playing = false;
 	}
 }

@@ -6,14 +6,10 @@ using System.Linq;
 using System.Net.NetworkInformation;
 
 namespace UnityEngine {
-	public enum SystemLanguage {
-		Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English,
-		Estonian, Faroese, Finnish, French, German, Greek, Hebrew, Hungarian, Icelandic, Indonesian, Italian,
-		Japanese, Korean, Latvian, Lithuanian, Norwegian, Polish, Portuguese, Romanian, Russian, SerboCroatian,
-		Slovak, Slovenian, Spanish, Swedish, Thai, Turkish, Ukrainian, Vietnamese, Unknown
-	}
+	/// <summary>The languages the game has tables for, valued as in the engine; any other is Unknown.</summary>
+	public enum SystemLanguage { English = 10, German = 15, Romanian = 29, Spanish = 34, Unknown = 40 }
 
-	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+	public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork = 2 }
 
 	public static class Application {
 		/// <summary>Swaps the scene at the end of the frame, keeping DontDestroyOnLoad objects.</summary>
@@ -70,13 +66,13 @@ namespace UnityEngine {
 		}
 	}
 
-	/// <summary>The screen in pixels; the host may set another size.</summary>
+	/// <summary>The screen in pixels.</summary>
 	public static class Screen {
-		public static int width { get; set; } = 1024;
-		public static int height { get; set; } = 768;
+		public static int width { get; } = 1024;
+		public static int height { get; } = 768;
 	}
 
-	public enum AndroidActivityIndicatorStyle { DontShow = -1, Large = 0, InversedLarge = 1, Small = 2, InversedSmall = 3 }
+	public enum AndroidActivityIndicatorStyle { Small = 2 }
 
 	/// <summary>The device's activity indicator: nothing to show on a console.</summary>
 	public static class Handheld {

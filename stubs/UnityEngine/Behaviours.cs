@@ -12,9 +12,7 @@ namespace UnityEngine {
 		public Transform transform { get { return owner.transform; } }
 		public override string name { get { return owner.name; } set { owner.name = value; } }
 
-		public Component GetComponent(Type type) { return owner.GetComponent(type); }
 		public T GetComponent<T>() { return owner.GetComponent<T>(); }
-		public T[] GetComponents<T>() { return owner.GetComponents<T>(); }
 		public T GetComponentInChildren<T>() { return owner.GetComponentInChildren<T>(); }
 
 		// The engine's shortcut properties of its era.
@@ -54,13 +52,6 @@ namespace UnityEngine {
 			EngineHost.Register(co);
 			co.Step();
 			return co;
-		}
-		public void StopCoroutine(IEnumerator routine) {
-			foreach (Coroutine co in coroutines.ToArray())
-				if (co.root == routine) co.Stop();
-		}
-		public void StopCoroutine(Coroutine routine) {
-			if (routine != null && routine.owner == this) routine.Stop();
 		}
 		public void StopAllCoroutines() {
 			foreach (Coroutine co in coroutines.ToArray()) co.Stop();

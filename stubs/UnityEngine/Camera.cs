@@ -1,7 +1,6 @@
 // Stand-in for the engine's Camera (UnityEngine): an orthographic camera mapping pixels (origin bottom-left) to world units.
 namespace UnityEngine {
 	public class Camera : Behaviour {
-		public bool orthographic = true;
 		/// <summary>Half the visible height in world units.</summary>
 		public float orthographicSize = 5f;
 

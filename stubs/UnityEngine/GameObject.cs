@@ -10,7 +10,6 @@ namespace UnityEngine {
 		Transform _transform;
 		public int layer;
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) : this(name, true) { }
 		internal GameObject(string name, bool active) {
 			this.name = name;

@@ -2,7 +2,7 @@
 using System.Collections.Generic;
 
 namespace UnityEngine {
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+	public enum TouchPhase { Began, Moved, Ended = 3 }
 
 	/// <summary>A device touch; the console has none (only tk2dUITouch's constructor names it).</summary>
 	public struct Touch {
@@ -13,13 +13,8 @@ namespace UnityEngine {
 		public TouchPhase phase { get { return TouchPhase.Began; } }
 	}
 
-	public enum KeyCode {
-		None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-		Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-		A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-		Delete = 127, UpArrow = 273, DownArrow, RightArrow, LeftArrow,
-		Menu = 319, Mouse0 = 323, Mouse1, Mouse2
-	}
+	/// <summary>The keys the game reads, valued as in the engine.</summary>
+	public enum KeyCode { Escape = 27, RightArrow = 275, LeftArrow = 276 }
 
 	public static class Input {
 		static readonly HashSet<KeyCode> queued = new HashSet<KeyCode>(), down = new HashSet<KeyCode>();

@@ -150,7 +150,7 @@ namespace UnityEngine {
 				w.Write(name);
 				WriteArgs(w, args);
 			});
-			if (mode == RPCMode.All || mode == RPCMode.AllBuffered || (mode == RPCMode.Server && isServer))
+			if (mode == RPCMode.All || (mode == RPCMode.Server && isServer))
 				Call(view.gameObject, name, args);
 		}
 
@@ -235,7 +235,7 @@ namespace UnityEngine {
 		static void Relay(byte[] data, RPCMode mode, NetworkConnection from) {
 			if (mode == RPCMode.Server)
 				return;
-			if (mode == RPCMode.OthersBuffered || mode == RPCMode.AllBuffered)
+			if (mode == RPCMode.OthersBuffered)
 				buffered.Add(data);
 			foreach (NetworkConnection c in clients.ToArray())
 				if (c != from)

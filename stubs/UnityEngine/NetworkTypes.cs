@@ -33,13 +33,13 @@ namespace UnityEngine {
 		public NetworkPlayer owner { get { return ownerPlayer; } }
 	}
 
-	public enum RPCMode { Server, Others, OthersBuffered, All, AllBuffered }
+	public enum RPCMode { Server, Others, OthersBuffered, All }
 
 	public enum NetworkPeerType { Disconnected, Server, Client, Connecting }
 
 	public enum NetworkConnectionError { NoError, CreateSocketOrThreadFailure, ConnectionFailed }
 
-	public enum NetworkDisconnection { LostConnection, Disconnected }
+	public enum NetworkDisconnection { LostConnection }
 
 	/// <summary>Marks a method that other copies may call through NetworkView.RPC.</summary>
 	[AttributeUsage(AttributeTargets.Method)]

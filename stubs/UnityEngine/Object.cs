@@ -11,7 +11,6 @@ namespace UnityEngine {
 		internal bool isDestroyed;
 
 		public virtual string name { get { return objectName; } set { objectName = value; } }
-		public int GetInstanceID() { return instanceId; }
 
 		static bool Alive(Object o) { return !ReferenceEquals(o, null) && !o.isDestroyed; }
 		public static bool operator ==(Object a, Object b) {

@@ -3,41 +3,36 @@ using System;
 
 namespace UnityEngine {
 	public class Collider : Component {
-		[SerializeField] bool enabledFlag = true;
-		public bool enabled { get { return enabledFlag; } set { enabledFlag = value; } }
 	}
 
-	/// <summary>A box around the transform's position: center and size in local units, scaled by the lossy scale.</summary>
+	/// <summary>A box around the transform's position: size in local units, scaled by the lossy scale.</summary>
 	public class BoxCollider : Collider {
-		public Vector3 center;
 		public Vector3 size = Vector3.one;
 		public Bounds bounds {
 			get {
 				Vector3 s = transform.lossyScale;
 				Vector3 size2 = Vector3.Scale(size, s);
 				size2 = new Vector3(Math.Abs(size2.x), Math.Abs(size2.y), Math.Abs(size2.z));
-				return new Bounds(transform.position + Vector3.Scale(center, s), size2);
+				return new Bounds(transform.position, size2);
 			}
 		}
 	}
 
 	public struct RaycastHit {
-		public Vector3 point { get; internal set; }
 		public float distance { get; internal set; }
-		public Collider collider { get; internal set; }
 	}
 
 	public static class Physics {
-		/// <summary>The nearest enabled box on an active object of the layer mask within maxDistance.</summary>
+		/// <summary>The nearest box on an active object of the layer mask within maxDistance.</summary>
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask) {
 			hitInfo = new RaycastHit();
 			bool any = false;
 			foreach (BoxCollider box in Object.FindObjectsOfType<BoxCollider>()) {
-				if (!box.enabled || (layerMask & (1 << box.gameObject.layer)) == 0) continue;
+				if ((layerMask & (1 << box.gameObject.layer)) == 0) continue;
 				float d;
 				if (Hit(ray, box.bounds, out d) && d <= maxDistance && (!any || d < hitInfo.distance)) {
 					any = true;
-					hitInfo = new RaycastHit { point = ray.GetPoint(d), distance = d, collider = box };
+					hitInfo = new RaycastHit { distance = d };
 				}
 			}
 			return any;

@@ -1,26 +1,17 @@
 // Stand-in for the engine's Material, Renderer, Font and CharacterInfo (UnityEngine): state only; the font is a plain glyph grid.
-using System.Collections.Generic;
 
 namespace UnityEngine {
 	public class Material : Object {
-		Dictionary<string, float> floats = new Dictionary<string, float>();
 		public Texture mainTexture;
 		public Vector2 mainTextureOffset;
-		public Material() { }
 		/// <summary>A placeholder material named after what it stands for.</summary>
 		public Material(string name) { this.name = name; }
-		public void SetFloat(string property, float value) { floats[property] = value; }
-		internal override Object CloneAsset() {
-			Material m = (Material)base.CloneAsset();
-			m.floats = new Dictionary<string, float>(floats);
-			return m;
-		}
+		/// <summary>No shader runs here: the value is not kept.</summary>
+		public void SetFloat(string property, float value) { }
 	}
 
 	public class Renderer : Component {
-		[SerializeField] bool enabledFlag = true;
 		[SerializeField] Material materialField;
-		public bool enabled { get { return enabledFlag; } set { enabledFlag = value; } }
 		public Material material {
 			get { return materialField ?? (materialField = new Material("Default-Material")); }
 			set { materialField = value; }

@@ -10,7 +10,6 @@ namespace UnityEngine {
 		public static float timeScale { get { return scale; } set { scale = value < 0 ? 0 : value; } }
 		public static float deltaTime { get { return Step * scale; } }
 		public static float maximumDeltaTime = 1f / 3f;
-		public static float time { get { return (float)timeD; } }
 		public static float realtimeSinceStartup { get { return (float)realD; } }
 		public static int frameCount { get { return frames; } }
 

@@ -64,9 +64,9 @@ namespace UnityEngine {
 			Vector3 v = Quaternion.Inverse(localRotation) * (local - localPosition);
 			return new Vector3(Div(v.x, localScale.x), Div(v.y, localScale.y), Div(v.z, localScale.z));
 		}
-		/// <summary>Moves by the translation, turned by the rotation when relative to Self.</summary>
-		public void Translate(Vector3 translation, Space relativeTo = Space.Self) {
-			position += relativeTo == Space.Self ? rotation * translation : translation;
+		/// <summary>Moves by the translation, turned by the rotation (relative to Self).</summary>
+		public void Translate(Vector3 translation, Space relativeTo) {
+			position += rotation * translation;
 		}
 
 		/// <summary>The descendant at a path of child names such as "left/btn_left", or null.</summary>

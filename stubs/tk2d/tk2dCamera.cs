@@ -2,16 +2,6 @@
 using UnityEngine;
 
 public class tk2dCamera : MonoBehaviour {
-	static tk2dCamera inst;
-
-	public static tk2dCamera Instance {
-		get {
-			if (inst == null)
-				inst = FindObjectOfType(typeof(tk2dCamera)) as tk2dCamera;
-			return inst;
-		}
-	}
-
 	/// <summary>The visible screen around the camera (x, y = lower left), in world units.</summary>
 	public Rect ScreenExtents {
 		get {

@@ -22,10 +22,6 @@ public class tk2dSpriteAnimator : MonoBehaviour {
 		return Library != null ? Library.GetClipByName(name) : null;
 	}
 
-	public void Play (string name) {
-		Play(GetClipByName(name));
-	}
-
 	/// <summary>Starts clip from its first frame, unless it is already playing.</summary>
 	public void Play (tk2dSpriteAnimationClip clip) {
 		if (clip == null || (clip == CurrentClip && IsPlaying)) return;
@@ -34,10 +30,6 @@ public class tk2dSpriteAnimator : MonoBehaviour {
 		frame = -1;
 		IsPlaying = true;
 		SetFrame(0);
-	}
-
-	public void Stop () {
-		IsPlaying = false;
 	}
 
 	public virtual void LateUpdate () {

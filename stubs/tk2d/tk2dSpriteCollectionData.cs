@@ -6,12 +6,4 @@ public class tk2dSpriteCollectionData : MonoBehaviour {
 	public tk2dSpriteDefinition[] spriteDefinitions = new tk2dSpriteDefinition[0];
 
 	public int Count { get { return spriteDefinitions.Length; } }
-
-	/// <summary>Index of the sprite called name, or -1.</summary>
-	public int GetSpriteIdByName (string name) {
-		for (int i = 0; i < spriteDefinitions.Length; i++)
-			if (spriteDefinitions[i] != null && spriteDefinitions[i].name == name)
-				return i;
-		return -1;
-	}
 }

@@ -5,8 +5,6 @@ public class tk2dUIItem : MonoBehaviour {
 	public event System.Action OnDown;
 	public event System.Action OnRelease;
 	public event System.Action OnClick;
-	public event System.Action<tk2dUIItem> OnDownUIItem;
-	public event System.Action<tk2dUIItem> OnReleaseUIItem;
 	public event System.Action<tk2dUIItem> OnClickUIItem;
 
 	/// <summary>The finger on this item (last known while it is held).</summary>
@@ -15,12 +13,10 @@ public class tk2dUIItem : MonoBehaviour {
 
 	public void RaiseDown () {
 		if (OnDown != null) OnDown();
-		if (OnDownUIItem != null) OnDownUIItem(this);
 	}
 
 	public void RaiseRelease () {
 		if (OnRelease != null) OnRelease();
-		if (OnReleaseUIItem != null) OnReleaseUIItem(this);
 	}
 
 	public void RaiseClick () {

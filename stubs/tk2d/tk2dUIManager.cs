@@ -82,20 +82,19 @@ public class tk2dUIManager : MonoBehaviour {
 				item.RaiseDown();
 			} else if (held.Contains(item)) {
 				if (!live) {
-					if (e.phase == TouchPhase.Ended || e.phase == TouchPhase.Canceled) {
+					if (e.phase == TouchPhase.Ended) {
 						held.Remove(item);
 						if (item != null) item.IsPressed = false;
 					}
 					continue;
 				}
 				item.Touch = new tk2dUITouch(e.phase, tk2dUITouch.MOUSE_POINTER_FINGER_ID, e.position, e.position - item.Touch.position, tk2dUITime.deltaTime);
-				if (e.phase == TouchPhase.Ended || e.phase == TouchPhase.Canceled) {
+				if (e.phase == TouchPhase.Ended) {
 					held.Remove(item);
 					item.IsPressed = false;
 					item.RaiseRelease();
 					// A finger lifted on the item counts as a click.
-					if (e.phase == TouchPhase.Ended)
-						item.RaiseClick();
+					item.RaiseClick();
 				}
 			}
 		}

@@ -16,13 +16,11 @@ namespace UnityEngine {
 	public class AsyncOperation : YieldInstruction {
 		internal bool done;
 		public bool allowSceneActivation = true;
-		public bool isDone { get { return done; } }
 	}
 
 	/// <summary>A running routine: a stack of enumerators, the innermost running first.</summary>
 	public sealed class Coroutine : YieldInstruction {
 		internal readonly MonoBehaviour owner;
-		internal readonly IEnumerator root;
 		readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
 		object waitingOn;
 		double resumeAt;
@@ -31,7 +29,6 @@ namespace UnityEngine {
 
 		internal Coroutine(MonoBehaviour owner, IEnumerator routine) {
 			this.owner = owner;
-			root = routine;
 			stack.Push(routine);
 		}
 
