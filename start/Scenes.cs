@@ -287,7 +287,10 @@ public static class Scenes
 		var room = Screen<MultiplayerClientServerController>("MultiplayerCreateSearch", ui);
 		var panels = new[] { "search", "server", "client", "lost" }.Select(panel => Node(panel, room.transform)).ToArray();
 		Set(room, "content", panels);
+		Text("tm_search", panels[0].transform, "Searching for a race...");
 		Set(room, "btn_cancel", Button("btn_cancel", panels[0].transform));
+		Text("tm_client", panels[2].transform, "Joined: waiting for the host to start");
+		Text("tm_lost", panels[3].transform, "Connection lost");
 		var raceInfo = Button("btn_raceInfo", panels[1].transform);
 		Text("tm_style", raceInfo.transform);
 		Text("tm_laps", raceInfo.transform);
