@@ -9,8 +9,6 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
-using System.Reflection;
-using System.Runtime.ExceptionServices;
 using System.Threading;
 
 namespace UnityEngine {
@@ -29,7 +27,6 @@ namespace UnityEngine {
 		static readonly Dictionary<int, NetworkView> views = new Dictionary<int, NetworkView>();
 		static readonly Dictionary<string, GameObject> prefabs = new Dictionary<string, GameObject>();
 		static readonly HashSet<int> mutedGroups = new HashSet<int>();
-		static readonly Dictionary<Tuple<Type, string, int>, MethodInfo> methods = new Dictionary<Tuple<Type, string, int>, MethodInfo>();
 		static readonly Stopwatch clock = Stopwatch.StartNew();
 		static double clockOffset, nextState, nextPing;
 		static TcpListener listener;
@@ -362,32 +359,12 @@ namespace UnityEngine {
 		/// <summary>Sends a message by name to every script of the scene, as the engine does for connection events.</summary>
 		static void Broadcast(string name, params object[] args) {
 			foreach (Object o in Object.FindObjectsOfType(typeof(MonoBehaviour)))
-				Call((MonoBehaviour)o, name, args);
+				Lifecycle.Send((MonoBehaviour)o, name, args);
 		}
 
 		static void Call(GameObject go, string name, object[] args) {
 			foreach (MonoBehaviour script in go.GetComponents<MonoBehaviour>())
-				Call(script, name, args);
-		}
-
-		/// <summary>Calls the script's method of that name and number of parameters, public or not, of its class or a base class.</summary>
-		static void Call(MonoBehaviour script, string name, object[] args) {
-			var key = Tuple.Create(script.GetType(), name, args.Length);
-			MethodInfo method;
-			if (!methods.TryGetValue(key, out method)) {
-				for (Type t = key.Item1; t != null && method == null; t = t.BaseType)
-					method = t.GetMethods(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
-						.FirstOrDefault(m => m.Name == name && m.GetParameters().Length == args.Length);
-				methods[key] = method;
-			}
-			if (method == null)
-				return;
-			try {
-				method.Invoke(script, args);
-			}
-			catch (TargetInvocationException e) {
-				ExceptionDispatchInfo.Capture(e.InnerException).Throw();
-			}
+				Lifecycle.Send(script, name, args);
 		}
 
 		static void WriteArgs(BinaryWriter w, object[] args) {

@@ -6,32 +6,31 @@ using System.Reflection;
 
 namespace UnityEngine {
 	internal static class Lifecycle {
-		static readonly Dictionary<(Type, string), MethodInfo> cache = new Dictionary<(Type, string), MethodInfo>();
+		static readonly Dictionary<(Type, string, int), MethodInfo> cache = new Dictionary<(Type, string, int), MethodInfo>();
 
-		/// <summary>The most derived method of that name (any access) taking no argument (or the pause flag).</summary>
-		internal static MethodInfo Find(Type type, string message) {
+		/// <summary>The most derived method of that name (any access) taking that many arguments.</summary>
+		internal static MethodInfo Find(Type type, string message, int arguments = 0) {
 			MethodInfo found;
-			if (cache.TryGetValue((type, message), out found)) return found;
+			if (cache.TryGetValue((type, message, arguments), out found)) return found;
 			for (Type t = type; found == null && t != null && t != typeof(Component); t = t.BaseType)
-				foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
-					ParameterInfo[] ps = m.GetParameters();
-					if (m.Name == message && !m.IsAbstract && !m.ContainsGenericParameters
-						&& (ps.Length == 0 || (ps.Length == 1 && message == "OnApplicationPause" && ps[0].ParameterType == typeof(bool))))
+				foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					if (m.Name == message && !m.IsAbstract && !m.ContainsGenericParameters && m.GetParameters().Length == arguments)
 						found = m;
-				}
-			cache[(type, message)] = found;
+			cache[(type, message, arguments)] = found;
 			return found;
 		}
 
 		internal static bool Has(Component c, string message) { return Find(c.GetType(), message) != null; }
 
-		/// <summary>Calls the message on the component; an exception is logged and the frame goes on.</summary>
-		internal static void Send(Component c, string message, object arg = null) {
-			MethodInfo m = Find(c.GetType(), message);
+		/// <summary>
+		/// Calls the message on the component with the arguments; a returned IEnumerator runs as a
+		/// coroutine, and an exception is logged and the frame goes on.
+		/// </summary>
+		internal static void Send(Component c, string message, params object[] args) {
+			MethodInfo m = Find(c.GetType(), message, args.Length);
 			if (m == null) return;
 			try {
-				ParameterInfo[] ps = m.GetParameters();
-				object result = m.Invoke(c, ps.Length == 0 ? null : new[] { arg });
+				object result = m.Invoke(c, args.Length == 0 ? null : args);
 				IEnumerator routine = result as IEnumerator;
 				if (routine != null && c is MonoBehaviour)
 					((MonoBehaviour)c).StartCoroutine(routine);
