@@ -2,9 +2,7 @@
 // loads the loading scene (which opens the main menu) and runs frames while it reads typed commands.
 using System;
 using System.Collections.Concurrent;
-using System.Collections.Generic;
 using System.Diagnostics;
-using System.IO;
 using System.Linq;
 using System.Text;
 using System.Threading;
@@ -93,8 +91,7 @@ public static class Program
 			Tap(parts[1], parts.Length > 2 ? int.Parse(parts[2]) : 1, pace);
 			break;
 		case "drag":
-			Drag(parts[1], float.Parse(parts[2], System.Globalization.CultureInfo.InvariantCulture),
-				float.Parse(parts[3], System.Globalization.CultureInfo.InvariantCulture), pace);
+			Drag(parts[1], Number(parts[2]), Number(parts[3]), pace);
 			break;
 		case "key":
 			KeyCode key;
@@ -113,7 +110,7 @@ public static class Program
 			Frames(1, pace);
 			break;
 		case "wait":
-			Frames((int)Math.Round(float.Parse(parts[1], System.Globalization.CultureInfo.InvariantCulture) / FrameTime), pace);
+			Frames((int)Math.Round(Number(parts[1]) / FrameTime), pace);
 			break;
 		case "background":
 			EngineHost.Pause(true);
@@ -138,6 +135,11 @@ public static class Program
 			Console.WriteLine("unknown command: " + parts[0]);
 			break;
 		}
+	}
+
+	static float Number(string text)
+	{
+		return float.Parse(text, System.Globalization.CultureInfo.InvariantCulture);
 	}
 
 	static tk2dUIItem FindButton(string name, int n)

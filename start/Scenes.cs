@@ -58,19 +58,20 @@ public static class Scenes
 		return Add<tk2dUIItem>(name, parent, x, y);
 	}
 
-	static tk2dUIToggleButton Toggle(string name, Transform parent, bool withStates = true)
+	static tk2dUIToggleButton Toggle(string name, Transform parent)
 	{
 		var item = Button(name, parent);
 		var toggle = item.gameObject.AddComponent<tk2dUIToggleButton>();
-		if (withStates) {
-			toggle.onStateGO = Node("on", item.transform);
-			toggle.offStateGO = Node("off", item.transform);
-		}
+		toggle.onStateGO = Node("on", item.transform);
+		toggle.offStateGO = Node("off", item.transform);
 		return toggle;
 	}
 
 	static readonly BindingFlags AllFields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
+	/// <summary>
+	/// The field of that name on the type or a base of it; null when there is none.
+	/// </summary>
 	static FieldInfo Field(Type type, string name)
 	{
 		for (; type != null; type = type.BaseType) {
@@ -78,7 +79,7 @@ public static class Scenes
 			if (field != null)
 				return field;
 		}
-		throw new ArgumentException(name);
+		return null;
 	}
 
 	/// <summary>
@@ -86,7 +87,10 @@ public static class Scenes
 	/// </summary>
 	static T Set<T>(T component, string name, object value) where T : Component
 	{
-		Field(component.GetType(), name).SetValue(component, value);
+		var field = Field(component.GetType(), name);
+		if (field == null)
+			throw new ArgumentException(name);
+		field.SetValue(component, value);
 		return component;
 	}
 
@@ -97,40 +101,36 @@ public static class Scenes
 	static T Wire<T>(T component) where T : Component
 	{
 		int row = 0;
-		for (var type = component.GetType(); type != typeof(MonoBehaviour); type = type.BaseType) {
-			foreach (var field in type.GetFields(AllFields)) {
-				if (!field.IsPublic && !field.IsDefined(typeof(SerializeField), false))
-					continue;
-				var current = field.GetValue(component);
-				if (current != null && !(current is UnityEngine.Object && (UnityEngine.Object)current == null))
-					continue;
-				var parent = component.transform;
-				var ft = field.FieldType;
-				float y = -row;
-				object value = null;
-				if (ft == typeof(tk2dUIItem))
-					value = Button(field.Name, parent, 0f, y);
-				else if (ft == typeof(tk2dTextMesh))
-					value = Text(field.Name, parent);
-				else if (ft == typeof(tk2dSprite))
-					value = Sprite(field.Name, parent);
-				else if (ft == typeof(tk2dUIToggleButton))
-					value = Toggle(field.Name, parent);
-				else if (ft == typeof(tk2dUIProgressBar))
-					value = Add<tk2dUIProgressBar>(field.Name, parent);
-				else if (ft == typeof(tk2dUITextInput))
-					value = TextInput(field.Name, parent);
-				else if (ft == typeof(GameObject))
-					value = Node(field.Name, parent);
-				else if (ft == typeof(Transform))
-					value = Node(field.Name, parent).transform;
-				else if (ft == typeof(Material))
-					value = new Material(field.Name);
-				else
-					continue;
-				row++;
-				field.SetValue(component, value);
-			}
+		foreach (var field in Cloner.SerializedFields(component.GetType())) {
+			var current = field.GetValue(component);
+			if (current != null && !(current is UnityEngine.Object && (UnityEngine.Object)current == null))
+				continue;
+			var parent = component.transform;
+			var ft = field.FieldType;
+			float y = -row;
+			object value = null;
+			if (ft == typeof(tk2dUIItem))
+				value = Button(field.Name, parent, 0f, y);
+			else if (ft == typeof(tk2dTextMesh))
+				value = Text(field.Name, parent);
+			else if (ft == typeof(tk2dSprite))
+				value = Sprite(field.Name, parent);
+			else if (ft == typeof(tk2dUIToggleButton))
+				value = Toggle(field.Name, parent);
+			else if (ft == typeof(tk2dUIProgressBar))
+				value = Add<tk2dUIProgressBar>(field.Name, parent);
+			else if (ft == typeof(tk2dUITextInput))
+				value = TextInput(field.Name, parent);
+			else if (ft == typeof(GameObject))
+				value = Node(field.Name, parent);
+			else if (ft == typeof(Transform))
+				value = Node(field.Name, parent).transform;
+			else if (ft == typeof(Material))
+				value = new Material(field.Name);
+			else
+				continue;
+			row++;
+			field.SetValue(component, value);
 		}
 		return component;
 	}
@@ -249,15 +249,15 @@ public static class Scenes
 
 		var shop = Screen<UpgradeShopController>("UpgradeShop", ui);
 		var equip = new[] { "goggles", "cap", "suit" }.Select(item => Node(item, shop.transform)).ToArray();
-		foreach (var item in equip) {
+		for (int type = 0; type < equip.Length; type++) {
 			for (int level = 1; level <= 3; level++) {
-				var holder = Toggle(item.name + "_" + level, item.transform, false);
-				Destroy(holder.GetComponent<tk2dUIItem>());
-				holder.onStateGO = Toggle(item.name + "_" + level, holder.transform).gameObject;
-				holder.offStateGO = Toggle(item.name + "_" + level, holder.transform).gameObject;
+				// The level's holder shows the owned or the buyable button, each a toggle of its own.
+				var name = equip[type].name + "_" + level;
+				var holder = Add<tk2dUIToggleButton>(name, equip[type].transform);
+				holder.onStateGO = Toggle(name, holder.transform).gameObject;
+				holder.offStateGO = Toggle(name, holder.transform).gameObject;
 				if (level > 1) {
 					var price = Add<StorePriceCheker>("price", holder.transform);
-					var type = Array.IndexOf(equip, item);
 					Set(price, "tm_price", Text("tm_price", price.transform, UpgradeShopSettings.GetItem((UpgradeItems)type, level).costStr));
 					Set(price, "SKU", (InAppsManager.SKU)(type * 2 + level + 2));
 				}
@@ -310,11 +310,6 @@ public static class Scenes
 		Set(archive, "controllers", Enum.GetValues(typeof(ControllerTypes)).Cast<ControllerTypes>().Select(t => screens[t]).ToArray());
 		foreach (var type in new[] { ControllerTypes.About, ControllerTypes.HowToPlay, ControllerTypes.Settings, ControllerTypes.WorldFinalMode })
 			EngineHost.MakePrefab(screens[type].gameObject);
-	}
-
-	static void Destroy(UnityEngine.Object obj)
-	{
-		UnityEngine.Object.DestroyImmediate(obj);
 	}
 
 	static T Championship<T>(string name, Transform parent) where T : ChampionShipModeController
@@ -380,7 +375,7 @@ public static class Scenes
 		var swimmer = go.AddComponent<T>();
 		foreach (var layer in new[] { "animBody", "animSuit", "animCap", "animGoggles", "animSplashes" }) {
 			var sprite = Add<tk2dSprite>(layer, content);
-			Field(typeof(Swimmer), layer).SetValue(swimmer, sprite.gameObject.AddComponent<tk2dSpriteAnimator>());
+			Set(swimmer, layer, sprite.gameObject.AddComponent<tk2dSpriteAnimator>());
 		}
 		return swimmer;
 	}
@@ -420,7 +415,7 @@ public static class Scenes
 		var ui = Node("UI", camera.transform).transform;
 		var input = Add<InputController>("InputController", ui);
 		foreach (var panel in new[] { "freeElements", "butterflyElements", "breastElements", "backElements", "freestyleElements" })
-			Field(typeof(InputController), panel).SetValue(input, Node(panel, input.transform));
+			Set(input, panel, Node(panel, input.transform));
 		StrokeButtons(input.butterflyElements, SwimmingStyle.Butterfly);
 		StrokeButtons(input.breastElements, SwimmingStyle.Breaststroke);
 		StrokeButtons(input.backElements, SwimmingStyle.Backstroke);
@@ -505,12 +500,12 @@ public static class Scenes
 		var popup = Hidden(Node(name, parent)).AddComponent<T>();
 		if (setup != null)
 			setup(popup);
-		var font = new Font("Arial");
-		foreach (var field in new[] { "myFont", "myFontTexture", "postTexture" }) {
-			var info = typeof(T).GetField(field, AllFields) ?? (typeof(T).BaseType.GetField(field, AllFields));
-			if (info == null)
-				continue;
-			info.SetValue(popup, field == "myFont" ? font : field == "myFontTexture" ? font.material.mainTexture : (object)new Texture2D(512, 512));
+		// The result popups draw their share picture with a font onto a post texture.
+		if (Field(typeof(T), "myFont") != null) {
+			var font = new Font("Arial");
+			Set(popup, "myFont", font);
+			Set(popup, "myFontTexture", font.material.mainTexture);
+			Set(popup, "postTexture", new Texture2D(512, 512));
 		}
 		return Wire(popup);
 	}

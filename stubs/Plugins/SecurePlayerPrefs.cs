@@ -1,13 +1,11 @@
-// Replacement for SecurePlayerPrefs: a plain store here, bools kept in PlayerPrefs as the int 1 or 0 (nothing hidden).
-using UnityEngine;
-
+// Replacement for SecurePlayerPrefs: a plain store here, the bools kept as PlayerPrefsX keeps them (nothing hidden).
 public static class SecurePlayerPrefs {
 
 	public static bool GetBool(string key, bool defaultValue = false) {
-		return PlayerPrefs.GetInt(key, defaultValue ? 1 : 0) == 1;
+		return PlayerPrefsX.GetBool(key, defaultValue);
 	}
 
 	public static void SetBool(string key, bool value) {
-		PlayerPrefs.SetInt(key, value ? 1 : 0);
+		PlayerPrefsX.SetBool(key, value);
 	}
 }

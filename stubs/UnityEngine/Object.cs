@@ -73,14 +73,7 @@ namespace UnityEngine {
 			return FindObjectsOfType(typeof(T)).Cast<T>().ToArray();
 		}
 		public static Object FindObjectOfType(Type type) {
-			foreach (GameObject go in EngineHost.AllGameObjects()) {
-				if (!go.activeInHierarchy) continue;
-				if (type.IsInstanceOfType(go)) return go;
-				foreach (Component c in go.components)
-					if (!c.isDestroyed && type.IsInstanceOfType(c))
-						return c;
-			}
-			return null;
+			return FindObjectsOfType(type).FirstOrDefault();
 		}
 		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
 	}

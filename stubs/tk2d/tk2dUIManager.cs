@@ -59,6 +59,10 @@ public class tk2dUIManager : MonoBehaviour {
 		return cam != null ? cam : FindObjectOfType(typeof(Camera)) as Camera;
 	}
 
+	static bool Live (tk2dUIItem item) {
+		return item != null && item.enabled && item.gameObject.activeInHierarchy;
+	}
+
 	void Update () {
 		tk2dUITime.Update();
 		HostEvent[] events = queue.ToArray();
@@ -71,9 +75,10 @@ public class tk2dUIManager : MonoBehaviour {
 		}
 		foreach (HostEvent e in events) {
 			tk2dUIItem item = e.item;
-			bool live = item != null && item.enabled && item.gameObject.activeInHierarchy;
+			if (!Live(item))
+				continue;
 			if (e.phase == TouchPhase.Began) {
-				if (!live || held.Contains(item))
+				if (held.Contains(item))
 					continue;
 				item.Touch = new tk2dUITouch(e.phase, tk2dUITouch.MOUSE_POINTER_FINGER_ID, e.position, Vector2.zero, tk2dUITime.deltaTime);
 				held.Add(item);
@@ -81,13 +86,6 @@ public class tk2dUIManager : MonoBehaviour {
 				if (OnAnyPress != null) OnAnyPress();
 				item.RaiseDown();
 			} else if (held.Contains(item)) {
-				if (!live) {
-					if (e.phase == TouchPhase.Ended) {
-						held.Remove(item);
-						if (item != null) item.IsPressed = false;
-					}
-					continue;
-				}
 				item.Touch = new tk2dUITouch(e.phase, tk2dUITouch.MOUSE_POINTER_FINGER_ID, e.position, e.position - item.Touch.position, tk2dUITime.deltaTime);
 				if (e.phase == TouchPhase.Ended) {
 					held.Remove(item);
@@ -100,7 +98,7 @@ public class tk2dUIManager : MonoBehaviour {
 		}
 		// Items hidden or destroyed while held are let go without events.
 		held.RemoveAll(i => {
-			if (i != null && i.enabled && i.gameObject.activeInHierarchy) return false;
+			if (Live(i)) return false;
 			if (i != null) i.IsPressed = false;
 			return true;
 		});
