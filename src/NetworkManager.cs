@@ -34,9 +34,9 @@ public class NetworkManager : Singleton<NetworkManager> {
 	}
 
 	/// <summary>
-	/// The room holds the host and three more, one a lane.
+	/// The room holds the host and two more, one a lane.
 	/// </summary>
-	const int MaxClients			= 3;
+	const int MaxClients			= 2;
 	const double AnnounceInterval	= 1;
 	/// <summary>
 	/// The manager's own view, the same in every copy.
@@ -310,6 +310,13 @@ public class NetworkManager : Singleton<NetworkManager> {
 	}
 
 	void OnDisconnectedFromServer(NetworkDisconnection info) {
+		Disconnect();
+	}
+
+	/// <summary>
+	/// The host refused this copy, e.g. its room is full.
+	/// </summary>
+	void OnFailedToConnect(NetworkConnectionError error) {
 		Disconnect();
 	}
 

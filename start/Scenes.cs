@@ -96,14 +96,15 @@ public static class Scenes
 
 	/// <summary>
 	/// Gives every empty serialized field of a plain UI kind (button, text, sprite, toggle, text input,
-	/// progress bar, object, transform, material) a child object named after the field.
+	/// progress bar, object, transform, material) a child object named after the field; the fields
+	/// named in `without` stay empty, as the scene leaves them.
 	/// </summary>
-	static T Wire<T>(T component) where T : Component
+	static T Wire<T>(T component, params string[] without) where T : Component
 	{
 		int row = 0;
 		foreach (var field in Cloner.SerializedFields(component.GetType())) {
 			var current = field.GetValue(component);
-			if (current != null && !(current is UnityEngine.Object && (UnityEngine.Object)current == null))
+			if (without.Contains(field.Name) || current != null && !(current is UnityEngine.Object && (UnityEngine.Object)current == null))
 				continue;
 			var parent = component.transform;
 			var ft = field.FieldType;
@@ -452,9 +453,10 @@ public static class Scenes
 			Set(win, "second", second);
 			Set(win, "tm_place", Text("tm_place", second.transform));
 		});
-		list[PopUpTypes.WinMultiplayer] = Popup<PopUpWinMultiplayer>("WinMultiplayer", popups.transform);
-		list[PopUpTypes.Waiting] = Popup<WaitingPopUp>("Waiting", popups.transform);
-		list[PopUpTypes.LostConnection] = Popup<LoseConnectionPopUp>("LostConnection", popups.transform);
+		// The race popups of a room hold no restart: the waiting popup no button, the others the main menu's.
+		list[PopUpTypes.WinMultiplayer] = Popup<PopUpWinMultiplayer>("WinMultiplayer", popups.transform, null, "btn_restart");
+		list[PopUpTypes.Waiting] = Popup<WaitingPopUp>("Waiting", popups.transform, null, "btn_restart", "btn_mainMen");
+		list[PopUpTypes.LostConnection] = Popup<LoseConnectionPopUp>("LostConnection", popups.transform, null, "btn_restart");
 		Set(popups, "controllers", Enum.GetValues(typeof(PopUpTypes)).Cast<PopUpTypes>().Select(t => list[t]).ToArray());
 
 		var names = Enumerable.Range(0, 3).Select(i => {
@@ -495,7 +497,7 @@ public static class Scenes
 		}
 	}
 
-	static T Popup<T>(string name, Transform parent, Action<T> setup = null) where T : PopUpBaseController
+	static T Popup<T>(string name, Transform parent, Action<T> setup = null, params string[] without) where T : PopUpBaseController
 	{
 		var popup = Hidden(Node(name, parent)).AddComponent<T>();
 		if (setup != null)
@@ -507,7 +509,7 @@ public static class Scenes
 			Set(popup, "myFontTexture", font.material.mainTexture);
 			Set(popup, "postTexture", new Texture2D(512, 512));
 		}
-		return Wire(popup);
+		return Wire(popup, without);
 	}
 
 	#endregion

@@ -333,8 +333,13 @@ namespace UnityEngine {
 
 		static void Closed(NetworkConnection link) {
 			if (link == server) {
+				bool joined = isClient;
 				Disconnect();
-				Broadcast("OnDisconnectedFromServer", NetworkDisconnection.LostConnection);
+				// A server closes a link that it will not take in (a full room) before welcoming it.
+				if (joined)
+					Broadcast("OnDisconnectedFromServer", NetworkDisconnection.LostConnection);
+				else
+					Broadcast("OnFailedToConnect", NetworkConnectionError.TooManyConnectedPlayers);
 			}
 			else {
 				clients.Remove(link);

@@ -37,7 +37,7 @@ namespace UnityEngine {
 
 	public enum NetworkPeerType { Disconnected, Server, Client, Connecting }
 
-	public enum NetworkConnectionError { NoError, CreateSocketOrThreadFailure, ConnectionFailed }
+	public enum NetworkConnectionError { NoError, CreateSocketOrThreadFailure, ConnectionFailed, TooManyConnectedPlayers }
 
 	public enum NetworkDisconnection { LostConnection }
 
