@@ -112,17 +112,14 @@ public class ChampionShipModeController : BaseBehaviourScript {
 		if(PlayerAttributes.ShopPromotionIndex >= 2)
 		{
 			PlayerAttributes.ShopPromotionIndex = 0;
+			// Shown at scale zero first (a tween on a hidden object never runs), so it grows from nothing.
+			spr_promotion.gameObject.SetActive(true);
+			spr_promotion.transform.localScale = Vector3.zero;
 			iTween.ScaleTo(spr_promotion.gameObject,
 						iTween.Hash("delay",0.3f,
 									"easetype",iTween.EaseType.easeOutBack,
 									"scale",Vector3.one,
-									"time",0.5f,
-									"onstart",new System.Action<object>(delegate(object ValueObject){
-										// Activated and shrunk to zero only after the 0.3 s delay,
-										// so it grows from nothing.
-										spr_promotion.gameObject.SetActive(true);
-										spr_promotion.transform.localScale = Vector3.zero;
-									}))
+									"time",0.5f)
 						);
 		}
 	}

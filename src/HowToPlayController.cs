@@ -57,15 +57,16 @@ public class HowToPlayController : AboutController
 				// Clamping keeps the index inside the page range at both ends.
 				index = Mathf.Clamp (index, 0, tgl_holders.ToggleBtns.Length - 1);
 				tgl_holders.SelectedIndex = index;
-				// Next is hidden on the last page and prev on the first.
-				btn_next.gameObject.SetActive (index < tgl_holders.ToggleBtns.Length - 1);
-				btn_prev.gameObject.SetActive (index > 0);
 		}
 		
 		protected virtual void ChangePageContent (tk2dUIToggleButtonGroup group)
 		{
 				// Sprite names are 1-based with two digits: index 0 gives how_to_play_01.
 				spr_content.SetSprite (string.Format ("how_to_play_{0:00}", group.SelectedIndex + 1));
+				var index = group.SelectedIndex;
+				// Next is hidden on the last page and prev on the first, whichever way the page is picked.
+				btn_next.gameObject.SetActive (index < group.ToggleBtns.Length - 1);
+				btn_prev.gameObject.SetActive (index > 0);
 		}
 
 		public override void dealloc ()

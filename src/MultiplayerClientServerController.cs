@@ -98,13 +98,10 @@ public class MultiplayerClientServerController : BaseBehaviourScript {
 		// reset.
 		if (PlayerAttributes.ShopPromotionIndex >= 2) {
 			PlayerAttributes.ShopPromotionIndex = 0;
-			iTween.ScaleTo(spr_promotion.gameObject, iTween.Hash("delay", 0.3f,  "easetype", iTween.EaseType.easeOutBack, "scale", Vector3.one, "time", 0.5f, 
-				                                                 "onstart", delegate(System.Object ValueObject) {
-					spr_promotion.gameObject.SetActive(true);
-					// Scale is reset to zero as the tween starts so the badge grows from nothing.
-					spr_promotion.transform.localScale = Vector3.zero;
-				}
-			));
+			// Shown at scale zero first (a tween on a hidden object never runs), so the badge grows from nothing.
+			spr_promotion.gameObject.SetActive(true);
+			spr_promotion.transform.localScale = Vector3.zero;
+			iTween.ScaleTo(spr_promotion.gameObject, iTween.Hash("delay", 0.3f,  "easetype", iTween.EaseType.easeOutBack, "scale", Vector3.one, "time", 0.5f));
 		}
 	}
 

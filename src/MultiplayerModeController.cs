@@ -71,12 +71,10 @@ public class MultiplayerModeController : BaseBehaviourScript {
 		// Shows the promotion badge when the counter reaches 2, then resets the counter to 0.
 		if (PlayerAttributes.ShopPromotionIndex >= 2) {
 			PlayerAttributes.ShopPromotionIndex = 0;
-			iTween.ScaleTo(spr_promotion.gameObject, iTween.Hash("delay", 0.3f,  "easetype", iTween.EaseType.easeOutBack, "scale", Vector3.one, "time", 0.5f, 
-				"onstart", delegate(System.Object ValueObject) {
-					spr_promotion.gameObject.SetActive(true);
-					spr_promotion.transform.localScale = Vector3.zero;
-				}
-			));
+			// Shown at scale zero first (a tween on a hidden object never runs), so it grows from nothing.
+			spr_promotion.gameObject.SetActive(true);
+			spr_promotion.transform.localScale = Vector3.zero;
+			iTween.ScaleTo(spr_promotion.gameObject, iTween.Hash("delay", 0.3f,  "easetype", iTween.EaseType.easeOutBack, "scale", Vector3.one, "time", 0.5f));
 		}
 	}
 

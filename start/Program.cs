@@ -2,6 +2,7 @@
 // loads the loading scene (which opens the main menu) and runs frames while it reads typed commands.
 using System;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
 using System.Text;
@@ -91,7 +92,7 @@ public static class Program
 			Tap(parts[1], parts.Length > 2 ? int.Parse(parts[2]) : 1, pace);
 			break;
 		case "drag":
-			Drag(parts[1], Number(parts[2]), Number(parts[3]), pace);
+			Drag(parts.Skip(1).ToArray(), pace);
 			break;
 		case "key":
 			KeyCode key;
@@ -175,26 +176,32 @@ public static class Program
 		Frames(2, pace);
 	}
 
-	static void Drag(string name, float dx, float dy, bool pace)
+	/// <summary>
+	/// One finger a NAME DX DY triple: the fingers press, move and let go together.
+	/// </summary>
+	static void Drag(string[] fingers, bool pace)
 	{
-		var item = FindButton(name, 1);
-		if (item == null)
-			return;
-		// The finger moves on the screen: a camera that follows the swimmer does not shorten it.
-		var start = ScreenPoint(item.transform.position);
-		var move = ScreenPoint(item.transform.position + new Vector3(dx, dy, 0f)) - start;
-		tk2dUIManager.Instance.HostTouch(item, TouchPhase.Began, start);
-		Frames(1, pace);
+		var items = new List<tk2dUIItem>();
+		var starts = new List<Vector2>();
+		var moves = new List<Vector2>();
+		for (int f = 0; f + 2 < fingers.Length; f += 3) {
+			var item = FindButton(fingers[f], 1);
+			if (item == null)
+				return;
+			// The finger moves on the screen: a camera that follows the swimmer does not shorten it.
+			var start = ScreenPoint(item.transform.position);
+			items.Add(item);
+			starts.Add(start);
+			moves.Add(ScreenPoint(item.transform.position + new Vector3(Number(fingers[f + 1]), Number(fingers[f + 2]), 0f)) - start);
+		}
 		// 5 frames in all, within the 0.1 s in which a breaststroke's two hands must let go.
 		const int steps = 3;
-		var point = start;
-		for (int i = 1; i <= steps; i++) {
-			point = start + move * i / steps;
-			tk2dUIManager.Instance.HostTouch(item, TouchPhase.Moved, point);
+		for (int i = 0; i <= steps + 1; i++) {
+			var phase = i == 0 ? TouchPhase.Began : i > steps ? TouchPhase.Ended : TouchPhase.Moved;
+			for (int f = 0; f < items.Count; f++)
+				tk2dUIManager.Instance.HostTouch(items[f], phase, starts[f] + moves[f] * Math.Min(i, steps) / steps);
 			Frames(1, pace);
 		}
-		tk2dUIManager.Instance.HostTouch(item, TouchPhase.Ended, point);
-		Frames(1, pace);
 	}
 
 	/// <summary>

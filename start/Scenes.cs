@@ -228,7 +228,8 @@ public static class Scenes
 		pages.AddNewToggleButtons(pageToggles);
 		Set(howToPlay, "tgl_holders", pages);
 		Set(howToPlay, "spr_content", Sprite("spr_content", howToPlay.transform, "how_to_play_01"));
-		screens[ControllerTypes.HowToPlay] = Wire(howToPlay);
+		// How To Play has no text of About's: its page sprites say it all.
+		screens[ControllerTypes.HowToPlay] = Wire(howToPlay, "tm_text");
 
 		var settings = Screen<SettingsController>("Settings", ui);
 		Text("tm_music", settings.transform, "Music", "Music");

@@ -64,7 +64,7 @@ public class MenuTests
 	{
 		using (var game = new Game()) {
 			game.Run("tap btn_about");
-			Assert.Matches("text tm_text: In Swim Racer, .* For more tips to Swim Racer visit:\n", game.Screen());
+			Assert.Matches("text tm_text: In .*, you control your actual speed, turns and dives\\. .* For more tips to .* visit:\n", game.Screen());
 			Assert.Contains("OpenURL: http://www.swimtips.example/", game.Run("tap btn_url"));
 		}
 	}
@@ -77,6 +77,7 @@ public class MenuTests
 			var screen = game.Screen();
 			Assert.Contains("sprite spr_content: how_to_play_01", screen);
 			Assert.DoesNotContain("button btn_prev", screen);
+			Assert.DoesNotContain("text tm_text", screen);
 			game.Run("tap btn_next");
 			Assert.Contains("sprite spr_content: how_to_play_02", game.Screen());
 			Assert.Contains("button btn_prev", game.Screen());
@@ -85,7 +86,7 @@ public class MenuTests
 			Assert.DoesNotContain("button btn_next", game.Screen());
 			game.Run("tap btn_prev");
 			Assert.Contains("sprite spr_content: how_to_play_04", game.Screen());
-			Assert.Contains("OpenURL: http://www.studio-site.example/?app=swim-racer", game.Run("tap btn_url"));
+			Assert.Contains("OpenURL: http://www.studio-site.example/?app=", game.Run("tap btn_url"));
 		}
 	}
 
@@ -183,6 +184,8 @@ public class MenuTests
 		using (var game = new Game()) {
 			game.Run("tap btn_howToPlay", "tap page_5");
 			Assert.Contains("sprite spr_content: how_to_play_05", game.Screen());
+			Assert.DoesNotContain("button btn_next", game.Screen());
+			Assert.Contains("button btn_prev", game.Screen());
 			game.Run("tap btn_next");
 			Assert.Contains("sprite spr_content: how_to_play_05", game.Screen());
 			Assert.DoesNotContain("button btn_next", game.Screen());

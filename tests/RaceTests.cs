@@ -165,8 +165,7 @@ public class RaceTests
 			var screen = Swim(game);
 			Assert.Contains("sprite first: first_place", screen);
 			Assert.Contains("text tm_coins: 1700", screen);
-			GameCenterSingletone.Instance.ShowLeaderboard(LeaderboardType.AllLeaderboards);
-			Assert.Matches(@"\[leaderboard\] Backstroke: \d+\.\d\d\r?\n\[leaderboard\] Breaststroke: no scores", game.Output);
+			Assert.Matches(@"\[leaderboard\] Backstroke reported: \d+\.\d\d\r?\n", game.Output);
 		}
 	}
 
@@ -214,10 +213,15 @@ public class RaceTests
 			Dive(game);
 			var speed = Player.velocity;
 			var right = left.StartsWith("-") ? left.Substring(1) : left;
-			game.Run("repeat 10 drag btn_left " + left + "; drag btn_right " + right);
+			game.Run("repeat 10 drag btn_left " + left + " btn_right " + right);
 			Assert.True(Player.velocity > speed + 2.5f);
+			// Both hands stroke together, so a stroke after a pause counts too.
+			game.Run("wait 0.4");
 			speed = Player.velocity;
-			game.Run("repeat 10 drag btn_left " + wrong + "; drag btn_right " + wrong);
+			game.Run("drag btn_left " + left + " btn_right " + right);
+			Assert.True(Player.velocity > speed);
+			speed = Player.velocity;
+			game.Run("repeat 20 drag btn_left " + wrong + " btn_right " + wrong);
 			Assert.True(Player.velocity < speed * 0.7f);
 		}
 	}
@@ -238,18 +242,25 @@ public class RaceTests
 	}
 
 	[Theory]
-	[InlineData(0, 3, "new_record_mens", 0)]
-	[InlineData(12, 0, null, 1)]
+	[InlineData(0, 3, "new_record_mens", 1)]
+	[InlineData(12, 0, null, 2)]
 	public void ThePlaceTheWorldRecordAndTheShopPromotionFollowTheTime(float late, int items, string badge, int promotion)
 	{
 		using (var game = new Game()) {
 			foreach (UpgradeItems item in Enum.GetValues(typeof(UpgradeItems)))
 				PlayerAttributes.Instance.SetLevelForItem(item, items);
+			PlayerAttributes.ShopPromotionIndex = 1;
 			var screen = Stage(game, 0, late);
 			Assert.Equal(badge != null, screen.Contains("sprite first:"));
 			Assert.Contains(badge != null ? "sprite spr_WorldRecord: " + badge : "text tm_place: You came in 3rd", screen);
 			Assert.DoesNotContain(badge != null ? "text tm_place" : "spr_WorldRecord", screen);
 			Assert.Equal(promotion, PlayerAttributes.ShopPromotionIndex);
+			// A second lost race shows the shop's promotion badge on the stage list, once.
+			var stages = game.Run("tap btn_mainMen", "wait 1.5", "tap btn_swim", "tap btn_championship", "wait 1", "screen");
+			Assert.Equal(promotion == 2, stages.Contains("sprite spr_promotion"));
+			Assert.DoesNotContain("sprite spr_promotion", game.Run("tap btn_back", "tap btn_championship", "screen"));
+			PlayerAttributes.ShopPromotionIndex = 2;
+			Assert.Contains("sprite spr_promotion", game.Run("tap btn_back", "tap btn_multiplayer", "screen"));
 		}
 	}
 

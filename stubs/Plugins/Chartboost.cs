@@ -23,10 +23,8 @@ namespace ChartboostSDK {
 		public static void showInterstitial(CBLocation location) {
 		}
 
-		/// <summary>Nothing shows, so the more-apps page counts as closed at once (didCloseMoreApps is raised).</summary>
+		/// <summary>No ads are had: nothing shows and nothing is raised.</summary>
 		public static void showMoreApps(CBLocation location) {
-			if (didCloseMoreApps != null)
-				didCloseMoreApps(location);
 		}
 	}
 }

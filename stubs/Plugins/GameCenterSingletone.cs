@@ -1,4 +1,4 @@
-// Stand-in for the leaderboards (Game Center): keeps the reported scores per board and prints them when a board is shown.
+// Stand-in for the leaderboards (Game Center): prints and keeps each reported score per board, and prints them when a board is shown.
 using System;
 using System.Collections.Generic;
 
@@ -11,12 +11,17 @@ public class GameCenterSingletone {
 		get { return _instance ?? (_instance = new GameCenterSingletone()); }
 	}
 
-	/// <summary>Keeps a race time (seconds) on the board.</summary>
+	/// <summary>Prints a race time (seconds) and keeps it on the board.</summary>
 	public void ReportScore(float score, LeaderboardType board) {
+		Console.WriteLine("[leaderboard] " + board + " reported: " + Seconds(score));
 		List<float> list;
 		if (!scores.TryGetValue(board, out list))
 			scores[board] = list = new List<float>();
 		list.Add(score);
+	}
+
+	static string Seconds(float score) {
+		return score.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture);
 	}
 
 	/// <summary>Prints the board's times, best (lowest) first; AllLeaderboards prints every board.</summary>
@@ -34,6 +39,6 @@ public class GameCenterSingletone {
 		List<float> list;
 		List<float> sorted = scores.TryGetValue(board, out list) ? new List<float>(list) : new List<float>();
 		sorted.Sort();
-		Console.WriteLine("[leaderboard] " + board + ": " + (sorted.Count == 0 ? "no scores" : string.Join(", ", sorted.ConvertAll(s => s.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture)))));
+		Console.WriteLine("[leaderboard] " + board + ": " + (sorted.Count == 0 ? "no scores" : string.Join(", ", sorted.ConvertAll(Seconds))));
 	}
 }

@@ -4,7 +4,6 @@ using UnityEngine;
 public class tk2dUITextInput : tk2dUIBaseItemControl {
 	/// <summary>Label showing the text.</summary>
 	public tk2dTextMesh inputLabel;
-	public int maxCharacterLength = 25;
 	[SerializeField] string text = "";
 	bool isFocus;
 
@@ -15,7 +14,6 @@ public class tk2dUITextInput : tk2dUIBaseItemControl {
 		get { return text; }
 		set {
 			text = value ?? "";
-			if (text.Length > maxCharacterLength) text = text.Substring(0, maxCharacterLength);
 			if (inputLabel != null) inputLabel.text = text;
 		}
 	}
