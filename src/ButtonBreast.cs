@@ -105,7 +105,7 @@ public class ButtonBreast : tk2dUIBaseItemControl {
 
             targetPosition = newPos;
             targetPosition.x = 0;
-            targetPosition.y = maxY;
+            targetPosition.y = arrow * (Macros.Defines.NodeHeight(area) / 2f - 2.5f);
         }
 
 

@@ -51,8 +51,8 @@ public class LanguageManager {
 			break;
 
 		}
-		// A missing key yields an empty string rather than null.
-		return dictionary.ContainsKey(key) ? dictionary[key].ToString() : String.Empty;
+		// A missing key or table yields an empty string rather than null.
+		return dictionary != null && dictionary.ContainsKey(key) ? dictionary[key].ToString() : String.Empty;
 	}
 
 	void DonwloadLanguageDictionary() {

@@ -55,7 +55,7 @@ public class MultiplayerClientServerController : BaseBehaviourScript {
 			case Type.Server	:
 				NetworkManager.Instance.StartServer();
 				// Subscribed only when hosting, and removed again when the race starts from the
-				// swim button.
+				// swim button or the room is left.
 				NetworkManager.Instance.OnPlayerStateChange += OnPlayerStateChange;
 				break;
 			case Type.Search	:
@@ -204,6 +204,7 @@ public class MultiplayerClientServerController : BaseBehaviourScript {
 	protected override void BackClick (tk2dUIItem item)
 	{
 		base.BackClick (item);
+		NetworkManager.Instance.OnPlayerStateChange						-= OnPlayerStateChange;
 		NetworkManager.Instance.Disconnect();
 	}
 

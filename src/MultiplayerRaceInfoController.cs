@@ -21,6 +21,8 @@ public class MultiplayerRaceInfoController : BaseBehaviourScript {
 	public event System.Action	<int> OnLevelSettingsChoosed;
 	#endregion
 
+	private bool started;
+
 	#region Template
 	protected override void Start() {
 		base.Start();
@@ -38,15 +40,16 @@ public class MultiplayerRaceInfoController : BaseBehaviourScript {
 			tk2dUILayout layout										= btn_info[i].GetComponent<tk2dUILayout>();
 			btn_info[i].OnClickUIItem								+= OnSetiingsChoosed;
 			Vector3 size											= layout.GetMaxBounds() - layout.GetMinBounds();
-			// Splits the buttons into two columns: with 10 levels, i 0–4 go in the left column and
-			// 5–9 in the right.
-			int halfIndex											= i / (levelsInfo.Count / 2);
+			// Splits the buttons into two columns, the left one taking the odd one: with 10 levels,
+			// i 0–4 go in the left column and 5–9 in the right.
+			int halfIndex											= i / ((levelsInfo.Count + 1) / 2);
 			// Row position is i modulo the half count; for example, i=7 with 10 levels lands on
 			// row 2 of the right column.
-			layout.transform.localPosition							= new Vector3((halfIndex == 0 ? -1 : 1) * (0.3f + size.x * (1 - halfIndex)), -(size.y + 0.1f) * (i % (levelsInfo.Count / 2)), 0);;
+			layout.transform.localPosition							= new Vector3((halfIndex == 0 ? -1 : 1) * (0.3f + size.x * (1 - halfIndex)), -(size.y + 0.1f) * (i % ((levelsInfo.Count + 1) / 2)), 0);;
 			tk2dTextMesh tm 										= layout.GetComponentInChildren<tk2dTextMesh>();
 			tm														.text = string.Format("{0} {1} laps", levelsInfo[ids[i]].Trim(), ChampionshipLevelsSettings.GetSettings(ids[i]).lapsCount);
 		}
+		started														= true;
 	}
 
 	protected override void OnEnable() {
@@ -55,9 +58,8 @@ public class MultiplayerRaceInfoController : BaseBehaviourScript {
 		if (btn_shop != null) {
 			btn_shop		.OnClickUIItem 		+= ButtonClick;
 		}
-		// Only resubscribes once Start has built more than one button, since Start also subscribes
-		// each one.
-		if (btn_info.Length > 1) {
+		// Only resubscribes once Start has run, since Start also subscribes each button.
+		if (started) {
 			foreach (tk2dUIItem item in btn_info) 
 				item		.OnClickUIItem 		+= OnSetiingsChoosed;
 		}

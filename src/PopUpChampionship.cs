@@ -34,6 +34,7 @@ public class PopUpChampionship : PopUpBaseController {
 			if(value.bestTime==0 || PlayerAttributes.GameMode == GamePlayMode.Multiplayer){
 				tm_time.gameObject.SetActive(false);
 			}else{
+				tm_time.gameObject.SetActive(true);
 				tm_time.text = string.Format("Your current best time: {0}",SecondToString(value.bestTime));
 			}
 		}

@@ -31,7 +31,7 @@ public class SoundController : Singleton<SoundController> {
 	{
 		if(Singleton<SoundController>.Instance != this)
 		{
-			Destroy(this);
+			Destroy(gameObject);
 			return;
 		}
 		base.Awake();

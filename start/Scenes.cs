@@ -478,20 +478,16 @@ public static class Scenes
 	}
 
 	/// <summary>
-	/// The hands' areas. Breaststroke's stand upside down with the buttons at their far end, so its
-	/// stroke (from the start to ButtonBreast's mark 2.5 off the area's middle) pulls down.
+	/// The hands' areas, each button in its area's middle.
 	/// </summary>
 	static void StrokeButtons(GameObject panel, SwimmingStyle style)
 	{
-		bool breast = style == SwimmingStyle.Breaststroke;
 		foreach (var side in new[] { "left", "right" }) {
 			var holder = Node(side, panel.transform, side == "left" ? -6f : 6f, -3f);
-			if (breast)
-				holder.transform.localScale = new Vector3(1f, -1f, 1f);
 			var area = holder.AddComponent<tk2dSprite>();
 			area.SetSprite(style.ToString().ToLower() + "_area");
 			area.dimensions = new Vector2(8f, 10f);
-			var button = Button("btn_" + side, holder.transform, 0f, breast ? -4f : 0f).gameObject.AddComponent<ButtonBreast>();
+			var button = Button("btn_" + side, holder.transform).gameObject.AddComponent<ButtonBreast>();
 			button.area = area;
 			Set(button, "isRight", side == "right");
 			Set(button, "style", style);

@@ -1,7 +1,9 @@
 using AppContext = System.AppContext;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
@@ -102,6 +104,31 @@ public class MenuTests
 				game.Run("tap btn_back");
 				Assert.Equal("Game Mode", Title(game));
 			}
+		}
+	}
+
+	[Fact]
+	public void TheRaceListTakesAnOddCountOfRacesAndReportsAChoiceOnce()
+	{
+		using (var game = new Game()) {
+			game.Run("tap btn_swim");
+			var races = (MultiplayerRaceInfoController)ControllersArchive.GetByType(ControllerTypes.MultiplayerRaceInfoController);
+			var field = typeof(MultiplayerRaceInfoController).GetField("btn_info", BindingFlags.NonPublic | BindingFlags.Instance);
+			var first = ((tk2dUIItem[])field.GetValue(races))[0];
+			var second = (tk2dUIItem)Object.Instantiate(first);
+			second.transform.parent = first.transform.parent;
+			field.SetValue(races, new[] { first, second });
+			races.levelsInfo = new Dictionary<int, string> { { 0, "Freestyle" }, { 1, "Breast Stroke" }, { 2, "Butterfly" } };
+			var chosen = new List<int>();
+			races.OnLevelSettingsChoosed += chosen.Add;
+			UINavigationController.Instance.PushViewController(races, true);
+			game.Run("wait 1");
+			var buttons = (tk2dUIItem[])field.GetValue(races);
+			Assert.Equal(new[] { true, true, false }, buttons.Select(b => b.transform.localPosition.x < 0));
+			Assert.Equal(first.transform.localPosition.y, buttons[2].transform.localPosition.y);
+			game.Run("tap btn_info 2", "wait 1");
+			Assert.Equal(new[] { 1 }, chosen);
+			Assert.Equal("Game Mode", Title(game));
 		}
 	}
 

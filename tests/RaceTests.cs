@@ -122,6 +122,10 @@ public class RaceTests
 			Assert.Contains("popup Championship", screen);
 			Assert.Contains("sprite spr_content: s_01", screen);
 			Assert.DoesNotContain("text tm_time:", screen);
+			var best = PlayerAttributes.StageChoosed;
+			best.bestTime = 61.5f;
+			((PopUpChampionship)PopUpNavigation.Instance.ShowPopUp(PopUpTypes.Championship)).Stage = best;
+			Assert.Contains("text tm_time: Your current best time: 01:01:50", game.Screen());
 			Assert.Contains("sprite text: ready", screen);
 			var stage = PlayerAttributes.StageChoosed.settings;
 			var lanes = EngineHost.AllGameObjects().Select(g => g.GetComponent<Swimmer>()).Where(s => s != null);
@@ -220,9 +224,13 @@ public class RaceTests
 			speed = Player.velocity;
 			game.Run("drag btn_left " + left + " btn_right " + right);
 			Assert.True(Player.velocity > speed);
-			speed = Player.velocity;
-			game.Run("repeat 20 drag btn_left " + wrong + " btn_right " + wrong);
-			Assert.True(Player.velocity < speed * 0.7f);
+			// A drag the wrong way and a press let go where it was are no strokes.
+			foreach (var bad in new[] { wrong, "0 0" }) {
+				game.Run("repeat 10 drag btn_left " + left + " btn_right " + right);
+				speed = Player.velocity;
+				game.Run("repeat 20 drag btn_left " + bad + " btn_right " + bad);
+				Assert.True(Player.velocity < speed * 0.7f, bad);
+			}
 		}
 	}
 

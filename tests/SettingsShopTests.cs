@@ -130,6 +130,22 @@ public class SettingsShopTests
 	}
 
 	[Fact]
+	public void WithoutTheLocalizationFileTheLabelsKeepTheirOwnText()
+	{
+		var file = Path.Combine(Application.streamingAssetsPath, "Localization.plist");
+		File.Move(file, file + ".away");
+		try {
+			using (var game = new Game(null, "de_DE.UTF-8")) {
+				game.Run("tap btn_settings");
+				Assert.Contains("text tm_music: Music", game.Screen());
+				Assert.DoesNotContain("NullReferenceException", game.Output);
+			}
+		} finally {
+			File.Move(file + ".away", file);
+		}
+	}
+
+	[Fact]
 	public void CoinsLevelsStagesAndPreferencesAreReadBackOnTheNextStart()
 	{
 		string path;
