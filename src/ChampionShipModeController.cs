@@ -83,8 +83,8 @@ public class ChampionShipModeController : BaseBehaviourScript {
 			return;
 		}
 		
-		StageVal val = PlayerAttributes.Instance.GetStageValue(item.index - 1);
-		PlayerAttributes.StageChoosed = val;
+		StageVal stage = PlayerAttributes.Instance.GetStageValue(item.index - 1);
+		PlayerAttributes.StageChoosed = stage;
 		PlayerAttributes.GameMode = GamePlayMode.Championship;
 	    
 		// Input is turned off before the level load so further taps are ignored.

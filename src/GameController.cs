@@ -66,10 +66,10 @@ public class GameController : MonoBehaviourExt
   			case GamePlayMode.Practice:
 				style = PlayerAttributes.PracticeSwimmingStyle;
 				bestTime = PlayerAttributes.PracticeBestTime;
-// Maps a swimming style index to a stage index. The style is used as an array index, so it must be
-// in 0..3.
-int[] values = new int[4] {3, 1 ,2, 0};
-currentStage = PlayerAttributes.Instance.GetStageValue(values[(int)style]);
+				// Maps a swimming style index to a stage index. The style is used as an array index, so it
+				// must be in 0..3.
+				int[] stageByStyle = new int[4] {3, 1 ,2, 0};
+				currentStage = PlayerAttributes.Instance.GetStageValue(stageByStyle[(int)style]);
 			    foreach (var s in swimmers)
 			    {
 				    if (!s.Equals(playerSwimmer))
@@ -175,12 +175,12 @@ currentStage = PlayerAttributes.Instance.GetStageValue(values[(int)style]);
 	/// </summary>
 	protected virtual void OnSwimmerFinished(Swimmer player)
 	{
-		bool flag = true;
+		bool noneSwimming = true;
 		foreach (Swimmer current in this.swimmers)
 		{
-			flag = (flag && (current.state == Swimmer.State.kFinish || current.state == Swimmer.State.kWaitingStart || current.state == Swimmer.State.kStart));
+			noneSwimming = (noneSwimming && (current.state == Swimmer.State.kFinish || current.state == Swimmer.State.kWaitingStart || current.state == Swimmer.State.kStart));
 		}
-		SoundController.Instance.PlaySplashes(!flag);
+		SoundController.Instance.PlaySplashes(!noneSwimming);
 		if (player != this.playerSwimmer)
 		{
 			return;
@@ -197,29 +197,29 @@ currentStage = PlayerAttributes.Instance.GetStageValue(values[(int)style]);
 			}
 			// The place starts at 1 and goes up for each AI that has finished or whose projected
 			// time beats the player's.
-			int num = 1;
+			int place = 1;
 			foreach (Swimmer current in this.swimmers)
 			{
 				if (!current.Equals(this.playerSwimmer))
 				{
 					if (this.gameTime > current.GetAIGameTime() || current.state == Swimmer.State.kFinish)
 					{
-						num++;
+						place++;
 					}
 				}
 			}
-			int num2 = -1;
+			int coins = -1;
 			// Coins are paid only for a first win. A stage already won at place 1 pays nothing,
-			// and num2 stays -1 to mark "no coins".
-			if (num == 1 && this.currentStage.place != 1)
+			// and coins stays -1 to mark "no coins".
+			if (place == 1 && this.currentStage.place != 1)
 			{
-				num2 = this.currentStage.settings.coins;
-				PlayerAttributes.Instance.Coins += num2;
+				coins = this.currentStage.settings.coins;
+				PlayerAttributes.Instance.Coins += coins;
 			}
 			// The stored place only improves. A negative value means the stage was never placed.
-			if (this.currentStage.place > num || this.currentStage.place < 0)
+			if (this.currentStage.place > place || this.currentStage.place < 0)
 			{
-				this.currentStage.place = num;
+				this.currentStage.place = place;
 			}
 			PlayerAttributes.Instance.SetStageValue(this.currentStage);
 			// -1 means no record, 1 means under the women's record, and 2 means under the men's
@@ -239,11 +239,11 @@ currentStage = PlayerAttributes.Instance.GetStageValue(values[(int)style]);
 			popup.diveTime = diveTime;
 			popup.splitTime = splitTime;
 			popup.turnTime = player.bestUnderwaterTime;
-			popup.coins = num2;
-			popup.place = num;
+			popup.coins = coins;
+			popup.place = place;
 			popup.WorldRecord = worldRecord;
 			popup.SetDescriptionValues(currentStage, gameTime, player.swimmingStyle);
-			if (num == 1)
+			if (place == 1)
 			{
 				// Stage levels from 11 upward map onto leaderboards starting at index 0. For
 				// example, level 13 maps to leaderboard 2.
@@ -268,9 +268,9 @@ currentStage = PlayerAttributes.Instance.GetStageValue(values[(int)style]);
 		}
 		else if (this.mode == GamePlayMode.Practice)
 		{
-			float bestTime2 = PlayerAttributes.PracticeBestTime;
-			bool isRecordBeat2 = bestTime2 == 0f || bestTime2 > this.gameTime;
-			if (isRecordBeat2)
+			float bestTime = PlayerAttributes.PracticeBestTime;
+			bool isRecordBeat = bestTime == 0f || bestTime > this.gameTime;
+			if (isRecordBeat)
 			{
 				PlayerAttributes.PracticeBestTime = gameTime;
 			}
@@ -278,7 +278,7 @@ currentStage = PlayerAttributes.Instance.GetStageValue(values[(int)style]);
 
 		    PopUpWin popup = PopUpNavigation.Instance.ShowPopUp(PopUpTypes.Win) as PopUpWin;
 			popup.playerTime = this.gameTime;
-			popup.newRecord = isRecordBeat2;
+			popup.newRecord = isRecordBeat;
 			popup.diveTime = diveTime;
 			popup.splitTime = splitTime;
 			popup.turnTime = player.bestUnderwaterTime;
@@ -360,7 +360,7 @@ currentStage = PlayerAttributes.Instance.GetStageValue(values[(int)style]);
 		if (player != playerSwimmer) return;
 		Vector3 pos = recordLine.transform.position;
 		pos.x = player.transform.position.x - 7f;
-		float k = pos.x + 5.25f + 0f;
+		float span = pos.x + 5.25f;
 		float time = (this.currentStage.settings.mensWorldRecord - this.gameTime);
 		// If the record time has already passed, there is nothing to pace, and this also avoids
 		// dividing by zero or a negative number.
@@ -368,11 +368,11 @@ currentStage = PlayerAttributes.Instance.GetStageValue(values[(int)style]);
 		{
 			return;
 		}
-		float k1 = k / time;
-		if (k1 >= player.getMaxV() * 0.3f && k1 <= player.getMaxV() * 1.7f)
+		float velocity = span / time;
+		if (velocity >= player.getMaxV() * 0.3f && velocity <= player.getMaxV() * 1.7f)
 		{
 			recordLine.transform.position = pos;
-			recordLine.velocity = k1;
+			recordLine.velocity = velocity;
 			recordLine.gameObject.SetActive(true);
 		}
 	}
@@ -402,13 +402,13 @@ currentStage = PlayerAttributes.Instance.GetStageValue(values[(int)style]);
 		return falseStart;
 	}
 
-	private void OnCorrectInput(bool flag)
+	private void OnCorrectInput(bool isCorrect)
 	{
 		if (this.playerSwimmer == null || !this.playerSwimmer.isControlEnable())
 		{
 			return;
 		}
-		if (flag)
+		if (isCorrect)
 		{
 			this.playerSwimmer.boostVelocity();
 		}
@@ -434,19 +434,19 @@ currentStage = PlayerAttributes.Instance.GetStageValue(values[(int)style]);
 			if (playerSwimmer.state != Swimmer.State.kWaitingStart)
 			{
 				float speedBarValue = this.menusController.speedBarValue;
-				float num = this.playerSwimmer.velocity / this.playerSwimmer.getMaxV();
-				if (speedBarValue != num)
+				float ratio = this.playerSwimmer.velocity / this.playerSwimmer.getMaxV();
+				if (speedBarValue != ratio)
 				{
 					// Moves the speed bar toward the real ratio at no more than 0.3 per second, so
 					// it slides instead of jumping.
-					float num2 = 0.3f * Time.deltaTime;
-					if (num2 >= Mathf.Abs(num - speedBarValue))
+					float maxStep = 0.3f * Time.deltaTime;
+					if (maxStep >= Mathf.Abs(ratio - speedBarValue))
 					{
-						speedBarValue = num;
+						speedBarValue = ratio;
 					}
 					else
 					{
-						speedBarValue += num2 * (num - speedBarValue) / Mathf.Abs(num - speedBarValue);
+						speedBarValue += maxStep * (ratio - speedBarValue) / Mathf.Abs(ratio - speedBarValue);
 					}
 					menusController.speedBarValue = speedBarValue;
 				}

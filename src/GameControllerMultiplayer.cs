@@ -124,8 +124,8 @@ public class GameControllerMultiplayer : GameController {
                 var newPlayerSwimmer = Network.Instantiate(prefabSwimmer, swimmers[0].transform.position, Quaternion.identity, 0) as SwimmerMultiplayer;
                 playerSwimmer = newPlayerSwimmer;
                 
-                var mainCamera = Camera.main.GetComponent<CameraFollowController>();
-                mainCamera.target = newPlayerSwimmer.transform;
+                var cameraFollow = Camera.main.GetComponent<CameraFollowController>();
+                cameraFollow.target = newPlayerSwimmer.transform;
 
                 playerSwimmer.currentLevelSettings = currentStage.settings;
                 playerSwimmer.SetSwimmingStyle(style);
@@ -143,7 +143,7 @@ public class GameControllerMultiplayer : GameController {
     /// The local player takes lane 0. Remote players take lanes 1 and up, in the order of the other
     /// keys in the players dictionary.
     /// </summary>
-    public void OnPlayerOnstatiate(SwimmerMultiplayer player) {
+    public void OnPlayerInstantiate(SwimmerMultiplayer player) {
         int index = 0;
         var players = NetworkManager.Instance.players;
         if (player.theOwner != Network.player) {
@@ -179,16 +179,16 @@ public class GameControllerMultiplayer : GameController {
         else if (state == GameController.State.End) {
             // The place is 1 plus the number of opponents with a lower reported time. Equal times
             // share a place.
-            int val = 1;
+            int place = 1;
             foreach (var item in NetworkManager.Instance.players) {
                 if (item.Key.Equals(Network.player)) {
                     continue;
                 }
                 if (gameTime > item.Value.time) {
-                    val++;
+                    place++;
                 }
             }
-            ShowMultiplayerWin(val);
+            ShowMultiplayerWin(place);
         }
     }
 

@@ -223,6 +223,6 @@ public class SwimmerMultiplayer : Swimmer {
     void OnNetworkInstantiate(NetworkMessageInfo info)
     {
 		Debug.Log("New object instantiated by " + info.sender);
-        GameControllerMultiplayer.Instance.OnPlayerOnstatiate(this);
+        GameControllerMultiplayer.Instance.OnPlayerInstantiate(this);
     }
 }
