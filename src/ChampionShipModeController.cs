@@ -90,8 +90,8 @@ public class ChampionShipModeController : BaseBehaviourScript {
 		// Input is turned off before the level load so further taps are ignored.
 		tk2dUIManager.Instance.InputEnabled = false;
 		
-		LoadSceneManager.SceneId = 2;
-		Application.LoadLevel(3);
+		LoadSceneManager.SceneId = (int)ScenesId.Game;
+		Application.LoadLevel((int)ScenesId.LoadScene);
 	}
 	
 	protected void ButtonClick(tk2dUIItem item){

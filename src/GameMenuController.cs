@@ -98,8 +98,8 @@ public class GameMenuController : MonoBehaviourExt {
             exitController.OnConfirm += (obj) =>
             {
                 if (obj) {
-                    LoadSceneManager.SceneId = 1;
-                    Application.LoadLevel(3);
+                    LoadSceneManager.SceneId = (int)ScenesId.MainMenu;
+                    Application.LoadLevel((int)ScenesId.LoadScene);
                 }
                 this.enabled = true;
             };

@@ -3,7 +3,7 @@ using System.Collections;
 
 public class LoadSceneManager : MonoBehaviourExt {
 	
-	public static int SceneId = 1;
+	public static int SceneId = (int)ScenesId.MainMenu;
 	
 	AsyncOperation nextScene;
 	[SerializeField] float time = 1;

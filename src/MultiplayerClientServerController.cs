@@ -181,7 +181,7 @@ public class MultiplayerClientServerController : BaseBehaviourScript {
 		OnLevelSettingsChoosed(level);
 		tk2dUIManager.Instance.InputEnabled									= false;
 		// The loading scene reads SceneId to decide which scene to open next.
-		LoadSceneManager.SceneId											= 2;
+		LoadSceneManager.SceneId											= (int)ScenesId.Game;
 		Application.LoadLevel((int)ScenesId.LoadScene);
 	}
 

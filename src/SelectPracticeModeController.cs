@@ -80,7 +80,7 @@ public class SelectPracticeModeController : BaseBehaviourScript {
 		PlayerAttributes.GameMode								= GamePlayMode.Practice;
 		// Input is disabled during the scene load so a second tap cannot start another load.
 		tk2dUIManager.Instance.InputEnabled						= false;
-		LoadSceneManager.SceneId								= 2;
+		LoadSceneManager.SceneId								= (int)ScenesId.Game;
 		Application.LoadLevel((int)ScenesId.LoadScene);
 	}
 	#endregion
