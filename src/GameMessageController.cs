@@ -2,25 +2,25 @@ using UnityEngine;
 
 public class GameMessageController : MonoBehaviourExt
 {
-	private tk2dTextMesh tm_lable;
+	private tk2dTextMesh tm_label;
 
 	private void OnEnable()
 	{
-        tm_lable = GetComponent<tk2dTextMesh>();		
+        tm_label = GetComponent<tk2dTextMesh>();		
 	}
 
 	public void ShowMessage(string text)
 	{
         gameObject.SetActive(true);
-        tm_lable.text = text;
+        tm_label.text = text;
         // maxChars is set to the message length so longer messages are not truncated.
-        tm_lable.maxChars = tm_lable.text.Length;
+        tm_label.maxChars = tm_label.text.Length;
 		Hide();
 	}
 
     private void Hide()
     {
-        tm_lable.color = Color.red;
+        tm_label.color = Color.red;
         // Stops any running fade so a new message restarts the full 3 s fade from full alpha.
         iTween.Stop(gameObject);
         iTween.ValueTo(gameObject, iTween.Hash(
@@ -32,7 +32,7 @@ public class GameMessageController : MonoBehaviourExt
                         {
                             Color c = Color.red;
                             c.a = val;
-                            tm_lable.color = c;
+                            tm_label.color = c;
                         }),
                         "oncomplete", (System.Action<object>)((val) =>
                         {

@@ -34,7 +34,7 @@ public class InputController : MonoBehaviourExt {
 	float minTouchTime = 0.1f;
 
 	SwimmingStyle style;
-	float previousTouchTime;
+	float timeSinceTouch;
 
 	float time;
 
@@ -64,8 +64,8 @@ public class InputController : MonoBehaviourExt {
 
 		// If no accepted tap arrives for 0.5 s, the series is reported as broken and the timer
 		// starts again, so it repeats every 0.5 s while idle.
-		if((previousTouchTime+=Time.deltaTime)>0.5f){
-			previousTouchTime = 0f;
+		if((timeSinceTouch+=Time.deltaTime)>0.5f){
+			timeSinceTouch = 0f;
 			if(OnCorrectSeries!=null)
 				OnCorrectSeries(false);
 		}
@@ -147,7 +147,7 @@ public class InputController : MonoBehaviourExt {
 		if(btn_turn!=null)btn_turn.OnTurnClick -= OnTurn;
 	}
 
-	#region callbakc
+	#region callbacks
 
 	void OnTurn(TurnButton item){
 		if(OnTurnClick!=null)OnTurnClick();
@@ -159,8 +159,8 @@ public class InputController : MonoBehaviourExt {
 		item.gameObject.SetActive( OnDriveTouch() );
 	}
 
-	float deltaTimeLeft;
-	float deltaTimeRight;
+	float releaseTimeLeft;
+	float releaseTimeRight;
 
 	bool isRightHandNext;
 
@@ -174,16 +174,16 @@ public class InputController : MonoBehaviourExt {
 			if(!correct)return;
 
 			if(btn_handLeft.Equals(item)){
-				deltaTimeLeft = time;
+				releaseTimeLeft = time;
 			}
 
 			if(btn_handRight.Equals(item)){
-				deltaTimeRight = time;
+				releaseTimeRight = time;
 			}
-			previousTouchTime = 0f;
+			timeSinceTouch = 0f;
 			// Judge only after both hands are up, so the first release of a pair is never scored.
 			if(btn_handLeft.IsPressed || btn_handRight.IsPressed)return;
-			if(Mathf.Abs ( deltaTimeLeft - deltaTimeRight) < minTouchTime){
+			if(Mathf.Abs ( releaseTimeLeft - releaseTimeRight) < minTouchTime){
 				if(OnCorrectSeries!=null)
 					OnCorrectSeries(true);
 			}else{
@@ -198,7 +198,7 @@ public class InputController : MonoBehaviourExt {
 			// Only a correct alternation resets the idle timer, so repeated wrong taps do not put
 			// off the idle miss.
 			if( isRightHandNext && item.Equals(btn_handRight) || !isRightHandNext && item.Equals(btn_handLeft)){
-				previousTouchTime = 0f;
+				timeSinceTouch = 0f;
 				isRightHandNext = !isRightHandNext;
 				if(OnCorrectSeries!=null)
 					OnCorrectSeries(true);
@@ -209,5 +209,5 @@ public class InputController : MonoBehaviourExt {
 		}
 	}
 
-	#endregion callbakc
+	#endregion callbacks
 }

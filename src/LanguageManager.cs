@@ -8,7 +8,7 @@ public class LanguageManager {
 	Hashtable dictionaryWithLanguages = new Hashtable ();
 
 	protected LanguageManager() {
-		DonwloadLanguageDictionary ();
+		LoadLanguageDictionary ();
 	}
 
 	static LanguageManager _instance = null;
@@ -32,7 +32,7 @@ public class LanguageManager {
 	}
 
 	public string LocalizableString( string key ) {
-		Hashtable dictionary = new Hashtable ();
+		Hashtable dictionary;
 		switch (UserLanguage) {
 		case SystemLanguage.Romanian:	
 			dictionary = dictionaryWithLanguages["Romanian"] as Hashtable;
@@ -55,7 +55,7 @@ public class LanguageManager {
 		return dictionary != null && dictionary.ContainsKey(key) ? dictionary[key].ToString() : String.Empty;
 	}
 
-	void DonwloadLanguageDictionary() {
+	void LoadLanguageDictionary() {
 		IEnumerable dictionary = this.dictionaryWithLanguages;
 		string path = Application.streamingAssetsPath + "/Localization.plist";
 		if( !PListManager.ParsePListFile(path, ref dictionary) ) {

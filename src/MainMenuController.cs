@@ -33,7 +33,7 @@ public class MainMenuController : BaseBehaviourScript
 				base.Start ();
 				// The stack is cleared before this screen becomes root, so returning to the menu
 				// always starts an empty stack.
-				UINavigationController.Instance.ClaerNavigation ();
+				UINavigationController.Instance.ClearNavigation ();
 				UINavigationController.Instance.SetRootViewController (this);
 				// Time scale and UI input are global, so they are reset here whatever the previous
 				// screen left.

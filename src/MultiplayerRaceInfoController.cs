@@ -38,14 +38,14 @@ public class MultiplayerRaceInfoController : BaseBehaviourScript {
 				btn_info[i].transform.parent						= btn_info[0].transform.parent;
 			}
 			tk2dUILayout layout										= btn_info[i].GetComponent<tk2dUILayout>();
-			btn_info[i].OnClickUIItem								+= OnSetiingsChoosed;
+			btn_info[i].OnClickUIItem								+= OnSettingsChoosed;
 			Vector3 size											= layout.GetMaxBounds() - layout.GetMinBounds();
 			// Splits the buttons into two columns, the left one taking the odd one: with 10 levels,
 			// i 0–4 go in the left column and 5–9 in the right.
 			int halfIndex											= i / ((levelsInfo.Count + 1) / 2);
 			// Row position is i modulo the half count; for example, i=7 with 10 levels lands on
 			// row 2 of the right column.
-			layout.transform.localPosition							= new Vector3((halfIndex == 0 ? -1 : 1) * (0.3f + size.x * (1 - halfIndex)), -(size.y + 0.1f) * (i % ((levelsInfo.Count + 1) / 2)), 0);;
+			layout.transform.localPosition							= new Vector3((halfIndex == 0 ? -1 : 1) * (0.3f + size.x * (1 - halfIndex)), -(size.y + 0.1f) * (i % ((levelsInfo.Count + 1) / 2)), 0);
 			tk2dTextMesh tm 										= layout.GetComponentInChildren<tk2dTextMesh>();
 			tm														.text = string.Format("{0} {1} laps", levelsInfo[ids[i]].Trim(), ChampionshipLevelsSettings.GetSettings(ids[i]).lapsCount);
 		}
@@ -61,7 +61,7 @@ public class MultiplayerRaceInfoController : BaseBehaviourScript {
 		// Only resubscribes once Start has run, since Start also subscribes each button.
 		if (started) {
 			foreach (tk2dUIItem item in btn_info) 
-				item		.OnClickUIItem 		+= OnSetiingsChoosed;
+				item		.OnClickUIItem 		+= OnSettingsChoosed;
 		}
 	}
 	protected override void OnDisable() {
@@ -71,7 +71,7 @@ public class MultiplayerRaceInfoController : BaseBehaviourScript {
 			btn_shop		.OnClickUIItem 		-= ButtonClick;
 		}
 		foreach (tk2dUIItem item in btn_info) 
-			item			.OnClickUIItem 		-= OnSetiingsChoosed;
+			item			.OnClickUIItem 		-= OnSettingsChoosed;
 	}
 	#endregion
 
@@ -81,7 +81,7 @@ public class MultiplayerRaceInfoController : BaseBehaviourScript {
 			UINavigationController.Instance.PushViewController(ControllersArchive.GetByType(ControllerTypes.UpgradeShop), true);
 		} 
 	}
-	private void OnSetiingsChoosed(tk2dUIItem item) {
+	private void OnSettingsChoosed(tk2dUIItem item) {
 		int curIndex												= System.Array.IndexOf(btn_info, item);
 		if (OnLevelSettingsChoosed != null)
 			OnLevelSettingsChoosed(levelsInfo.Keys.ToArray()[curIndex]);

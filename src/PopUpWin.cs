@@ -146,8 +146,8 @@ public class PopUpWin : PopUpBaseController {
 		if(item==btn_fb){
 			FBController.Instance().CallFBFeed(postFbDesription);
 		}else{
-			var t = TestDrawing.DrawT(postInstaDesription,myFont,myFontTexture,postTexture);
-			ThirdPartyController.Instance.InstaGramShare(t);
+			var picture = TestDrawing.DrawText(postInstaDesription,myFont,myFontTexture,postTexture);
+			ThirdPartyController.Instance.InstaGramShare(picture);
 		}
 	}
 }

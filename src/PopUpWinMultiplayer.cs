@@ -87,8 +87,8 @@ public class PopUpWinMultiplayer : PopUpBaseController {
 		if(item==btn_fb){
 			FBController.Instance().CallFBFeed(postFbDesription);
 		}else{
-			var t = TestDrawing.DrawT(postInstaDesription,myFont,myFontTexture,postTexture);
-			ThirdPartyController.Instance.InstaGramShare(t);
+			var picture = TestDrawing.DrawText(postInstaDesription,myFont,myFontTexture,postTexture);
+			ThirdPartyController.Instance.InstaGramShare(picture);
 		}
 	}
 

@@ -7,9 +7,7 @@ public class TestDrawing
 	public TestDrawing ()
 	{
 	}
-	public static Texture2D DrawT(string text, Font myFont, Texture2D myFontTexture, Texture2D original) {
-
-		Texture2D PlayerName = null;
+	public static Texture2D DrawText(string text, Font myFont, Texture2D myFontTexture, Texture2D original) {
 
 		// By requesting all the characters in the font,
 		// we force Unity to assign UV coordinates for every character now.
@@ -23,15 +21,13 @@ public class TestDrawing
 		int fontSize = myFont.fontSize;
 
 		string characters = "`1234567890-=qwertyuiop[]\\asdfghjkl;'zxcvbnm,./~!@#$%^&*()_+QWERTYUIOP{}|ASDFGHJKL:\"ZXCVBNM<>?";
-		myFont.RequestCharactersInTexture(characters, (int)fontSize);
+		myFont.RequestCharactersInTexture(characters, fontSize);
 
-		PlayerName = CopyTexture(original);
-		Texture2D_Extended.FlipVertically(PlayerName);
+		Texture2D picture = CopyTexture(original);
+		Texture2D_Extended.FlipVertically(picture);
 		// Flip it vertically, draw the text, then flip it back at the end.
 		
-		string textmine = text;
-		
-		string[] lines = textmine.Split('\n');
+		string[] lines = text.Split('\n');
 		
 		for(int i=0;i< lines.Length;i++) {
 			var totalWidth = 0f;
@@ -44,16 +40,16 @@ public class TestDrawing
 				totalWidth += myFontTexture.width * (characterInfo.uv.width - 0.01f);
 				maxHeight = Mathf.Max(maxHeight, myFontTexture.height * (characterInfo.uv.height) );
 			}
-			int x = (int)(original.height*.6f + ((maxHeight+48)*i));
-			// y is the horizontal start and goes into DrawText's x slot. E.g. width 500,
-			// totalWidth 130: 250 − 100 = 150. An empty line starts at the centre.
-			int y = (int)(original.width/2 - totalWidth /1.3f);
-			Texture2D_Extended.DrawText(PlayerName, lines[i], y, x, myFont, myFontTexture, fontSize);
+			int top = (int)(original.height*.6f + ((maxHeight+48)*i));
+			// left is the horizontal start. E.g. width 500, totalWidth 130: 250 − 100 = 150. An
+			// empty line starts at the centre.
+			int left = (int)(original.width/2 - totalWidth /1.3f);
+			Texture2D_Extended.DrawText(picture, lines[i], left, top, myFont, myFontTexture, fontSize);
 		}
 
-		Texture2D_Extended.FlipVertically(PlayerName);
-		PlayerName.Apply();
-		return PlayerName;
+		Texture2D_Extended.FlipVertically(picture);
+		picture.Apply();
+		return picture;
 	}
 
 	/// <summary>

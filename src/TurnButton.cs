@@ -31,7 +31,7 @@ public class TurnButton : MonoBehaviour {
         // repeated activation.
         if (turnButton != null)
         {
-            turnButton.OnClickUIItem += cliclButton;
+            turnButton.OnClickUIItem += clickButton;
         }
     }
 
@@ -39,11 +39,11 @@ public class TurnButton : MonoBehaviour {
     {
         if (turnButton != null)
         {
-            turnButton.OnClickUIItem -= cliclButton;
+            turnButton.OnClickUIItem -= clickButton;
         }
     }
 
-    private void cliclButton(tk2dUIItem item)
+    private void clickButton(tk2dUIItem item)
     {
         if (OnTurnClick != null) OnTurnClick(this);
         // The button hides itself after one click, so each turn can be triggered only once until

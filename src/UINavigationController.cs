@@ -26,12 +26,12 @@ public class UINavigationController : Singleton<UINavigationController> {
 	/// <summary>
 	/// Forgets the stack (the screens of a former scene went with it).
 	/// </summary>
-	public void ClaerNavigation () {
+	public void ClearNavigation () {
 		stack.Clear();
 	}
 
 	public void SetRootViewController (UIViewController controller) {
-		ClaerNavigation();
+		ClearNavigation();
 		stack.Add(controller);
 		controller.gameObject.SetActive(true);
 		controller.viewDidAppear(false);

@@ -65,7 +65,7 @@ public class ShareTests
 		post.SetPixels(Enumerable.Repeat(Blue, 512 * 512).ToArray());
 		const string text = "Style: Free Style\nYour time: 00:26:99";
 
-		var picture = TestDrawing.DrawT(text, font, glyphs, post);
+		var picture = TestDrawing.DrawText(text, font, glyphs, post);
 
 		Assert.All(post.GetPixels(), p => Assert.Equal(Blue, p));
 		var drawn = picture.GetPixels();
