@@ -82,13 +82,13 @@ public class ButtonBreast : tk2dUIBaseItemControl {
 
             // Slope of the diagonal path: (height - 1.4) / width of area. y rises with horizontal
             // distance from start.
-            float angle = ((Macros.Defines.NodeHeight(area) - 1.4f) / Macros.Defines.NodeWidth(area));
-            newPos.y = startPosition.y + Mathf.Abs((newPos - startPosition).x) * angle;
+            float slope = ((Macros.Defines.NodeHeight(area) - 1.4f) / Macros.Defines.NodeWidth(area));
+            newPos.y = startPosition.y + Mathf.Abs((newPos - startPosition).x) * slope;
 
             targetPosition = newPos;
             // The stroke target is the far end of the allowed range on this button's side.
             targetPosition.x = isRight ? maxX : minX;
-            targetPosition.y = startPosition.y + Mathf.Abs(targetPosition.x - startPosition.x) * angle;
+            targetPosition.y = startPosition.y + Mathf.Abs(targetPosition.x - startPosition.x) * slope;
         }
         else
         {
@@ -132,7 +132,7 @@ public class ButtonBreast : tk2dUIBaseItemControl {
 			tk2dUIManager.Instance.OnInputUpdate += UpdateBtnPosition;
         }
         // Freestyle never becomes active, so it never subscribes to input updates.
-        isBtnActive = true && style != SwimmingStyle.Freestyle;
+        isBtnActive = style != SwimmingStyle.Freestyle;
         // Cleared first so the raw touch point is measured. The offset then keeps the button from
         // jumping to the finger.
         offset = Vector3.zero;
@@ -147,12 +147,12 @@ public class ButtonBreast : tk2dUIBaseItemControl {
             tk2dUIManager.Instance.OnInputUpdate -= UpdateBtnPosition;
         }
         isBtnActive = false;
-        float d = Vector3.Distance(targetPosition,transform.localPosition);
+        float distance = Vector3.Distance(targetPosition,transform.localPosition);
         if (OnTouchEnd != null)
         {
             // The stroke counts as done when released within minDistance (0.5) of the target. The
             // button then snaps back to its start.
-            OnTouchEnd(this, (d <= minDistance));
+            OnTouchEnd(this, (distance <= minDistance));
         }
         transform.localPosition = startPosition;
     }

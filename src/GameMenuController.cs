@@ -95,9 +95,9 @@ public class GameMenuController : MonoBehaviourExt {
         else {
             var exitController = PopUpNavigation.Instance.ShowPopUp(PopUpTypes.Exit) as PopUpExit;
             exitController.transform.localPosition = Vector3.back;
-            exitController.OnConfirm += (obj) =>
+            exitController.OnConfirm += (confirmed) =>
             {
-                if (obj) {
+                if (confirmed) {
                     LoadSceneManager.SceneId = (int)ScenesId.MainMenu;
                     Application.LoadLevel((int)ScenesId.LoadScene);
                 }

@@ -38,8 +38,8 @@ public class PopUpPause : PopUpBaseController
 		var pop = PopUpNavigation.Instance.ShowPopUp(PopUpTypes.Exit) as PopUpExit;
 		// Vector3.back places the exit popup in front of the others.
 		pop.transform.localPosition = Vector3.back;
-		pop.OnConfirm += (obj)=>{
-			if(obj){
+		pop.OnConfirm += (confirmed)=>{
+			if(confirmed){
 				base.RestartLevel();
 			}else{
 				gameObject.SetActive(true);
@@ -53,8 +53,8 @@ public class PopUpPause : PopUpBaseController
 
 		var pop = PopUpNavigation.Instance.ShowPopUp(PopUpTypes.Exit) as PopUpExit;
 		pop.transform.localPosition = Vector3.back;
-		pop.OnConfirm += (obj)=>{
-			if(obj){
+		pop.OnConfirm += (confirmed)=>{
+			if(confirmed){
 				Singleton<SoundController>.Instance.PlayBack(SoundController.BackClip.main_menu);
 				base.GoToMainMenu();
 			}else{

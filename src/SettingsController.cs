@@ -107,29 +107,29 @@ public class SettingsController : BaseBehaviourScript {
 		}
 		// A new handler is added on every tap, so repeated taps make the name update run more than
 		// once.
-		FBController.Instance().userName             += (string obj) => {
-			SetNameString(obj);
+		FBController.Instance().userName             += (string name) => {
+			SetNameString(name);
 		};
 		FBController.Instance().CallFBLogin();
 	}
 	
-	private void TextInputFocus(tk2dUITextInput val) {
+	private void TextInputFocus(tk2dUITextInput input) {
 		
-		if (!val.IsFocus) {
+		if (!input.IsFocus) {
 			// Stops the blink tween and restores full opacity when focus leaves the field.
-			iTween.Stop(val.inputLabel.gameObject);
-			Color col = val.inputLabel.color;
+			iTween.Stop(input.inputLabel.gameObject);
+			Color col = input.inputLabel.color;
 			col.a = 1;
-			val.inputLabel.color = col;
-			SetNameString(val.Text);
+			input.inputLabel.color = col;
+			SetNameString(input.Text);
 		} else {
-			iTween.Stop(val.inputLabel.gameObject);
+			iTween.Stop(input.inputLabel.gameObject);
 			// While focused, the label's alpha ping-pongs between 1 and 0.4 every 0.5 s as a
 			// typing cue.
-			iTween.ValueTo(val.inputLabel.gameObject, iTween.Hash("from", 1.0f, "to", 0.4f, "looptype", iTween.LoopType.pingPong, "time", 0.5f, "onupdate", delegate(float newVal) {
-				Color col = val.inputLabel.color;
+			iTween.ValueTo(input.inputLabel.gameObject, iTween.Hash("from", 1.0f, "to", 0.4f, "looptype", iTween.LoopType.pingPong, "time", 0.5f, "onupdate", delegate(float newVal) {
+				Color col = input.inputLabel.color;
 				col.a = newVal;
-				val.inputLabel.color = col;
+				input.inputLabel.color = col;
 			}));
 		}
 	}

@@ -55,16 +55,16 @@ public class StageItem : MonoBehaviourExt {
 		}
 	}
 	
-	int _ind = -1;
+	int _index = -1;
 	public int index
 	{
-		get { return _ind; }
+		get { return _index; }
 		set
 		{	
-			_ind = value;
+			_index = value;
 			string[] names = { "Stage 1 \n Breast Stroke", "Stage 2 \n Butterfly", "Stage 3 \n Back Stroke", "Stage 4 \n Free style" };
 			
-			tm_stage.text = (_ind >= 12) ? names[_ind-12] : string.Format("Stage {0}", _ind);
+			tm_stage.text = (_index >= 12) ? names[_index-12] : string.Format("Stage {0}", _index);
 			
 			Stars = PlayerAttributes.Instance.GetStageValue( value - 1 ).place;
 			if (Stars > 0) state = StateType.Complete;

@@ -25,11 +25,11 @@ public class StorePriceCheker : MonoBehaviourExt {
 			
 			tm_price.maxChars = price.Length;
 			
-			Bounds est_mb = tm_price.GetEstimatedMeshBoundsForString(price);
-			Bounds EXP_mb = tm_price.GetEstimatedMeshBoundsForString(tm_price.text);
+			Bounds priceBounds = tm_price.GetEstimatedMeshBoundsForString(price);
+			Bounds textBounds = tm_price.GetEstimatedMeshBoundsForString(tm_price.text);
 			
-			float MX = EXP_mb.size.x / est_mb.size.x;
-			tm_price.scale = originalScale*MX;
+			float scaleFactor = textBounds.size.x / priceBounds.size.x;
+			tm_price.scale = originalScale*scaleFactor;
 			tm_price.text = price;
 		}
 	}

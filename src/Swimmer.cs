@@ -171,7 +171,7 @@ public class Swimmer : MonoBehaviourExt
         // of getMaxV. averageSpeed needs lapsCount entries.
         if (currentAISettings != null)
         {
-            velocity = ((float)currentAISettings.averageSpeed[loop]
+            velocity = (currentAISettings.averageSpeed[loop]
                         - UnityEngine.Random.Range(0, 5))
                        / 100f
                        * getMaxV();
@@ -358,11 +358,11 @@ public class Swimmer : MonoBehaviourExt
         {
             animation = startAnimationName;
             StopAllCoroutines();
-            var maxAnimationDuration = PlayAnimation(
+            var animationDuration = PlayAnimation(
                 animation, tk2dSpriteAnimationClip.WrapMode.Once);
             StartCoroutine(
                 Macros.Defines.Delay(
-                    maxAnimationDuration,
+                    animationDuration,
                     ()
             =>
                     {
@@ -429,17 +429,17 @@ public class Swimmer : MonoBehaviourExt
         else if (state == State.kTurn)
         {
             animation = turnAnimationName;
-            content.localPosition = Vector3.right * 0f;
+            content.localPosition = Vector3.zero;
             if (swimmingStyle == SwimmingStyle.Backstroke)
             {
                 content.localPosition = Vector3.right * 1.5f;
             }
             StopAllCoroutines();
-            var maxAnimationDuration = PlayAnimation(
+            var animationDuration = PlayAnimation(
                 animation, tk2dSpriteAnimationClip.WrapMode.Once);
             StartCoroutine(
                 Macros.Defines.Delay(
-                    maxAnimationDuration,
+                    animationDuration,
                     ()
             =>
                     {
@@ -465,9 +465,9 @@ public class Swimmer : MonoBehaviourExt
 
     void flip()
     {
-        var it = transform.localScale;
-        it.x = it.x * -1;
-        transform.localScale = it;
+        var scale = transform.localScale;
+        scale.x = scale.x * -1;
+        transform.localScale = scale;
     }
 
     /// <summary>
@@ -535,7 +535,7 @@ public class Swimmer : MonoBehaviourExt
     private float PlayAnimation(string name,
                                 tk2dSpriteAnimationClip.WrapMode mode)
     {
-        float maxAnimDuration = float.MaxValue;
+        float shortestDuration = float.MaxValue;
         tk2dSpriteAnimator[] animators =
         {
             animBody, animCap, animGoggles, animSuit, animSplashes
@@ -554,17 +554,17 @@ public class Swimmer : MonoBehaviourExt
                 "{0}_{1}", name, collectionNames[i]);
 
             animators[i].playAutomatically = false;
-            var animDuration = animators[i].GetClipByName(fullName);
+            var clip = animators[i].GetClipByName(fullName);
             // The wrap mode is written on the clip itself, and that clip lives in the library
             // shared by every swimmer.
-            animDuration.wrapMode = mode;
-            animators[i].Play(animDuration);
-            maxAnimDuration = Mathf.Min(
-                maxAnimDuration,
-                animDuration.frames.Length / animDuration.fps);
+            clip.wrapMode = mode;
+            animators[i].Play(clip);
+            shortestDuration = Mathf.Min(
+                shortestDuration,
+                clip.frames.Length / clip.fps);
         }
 
-        return maxAnimDuration;
+        return shortestDuration;
     }
 
     /// <summary>

@@ -37,9 +37,9 @@ public class SwimmerGenerateAnimation : Singleton<SwimmerGenerateAnimation>
             // i-th sprite by name.
             Array.Sort(
                 item.spriteDefinitions,
-                (user1, user2)
+                (first, second)
             =>
-                    user1.name.CompareTo(user2.name));
+                    first.name.CompareTo(second.name));
             var clip = new tk2dSpriteAnimationClip();
 
             clip.fps = 12f;

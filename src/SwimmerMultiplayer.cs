@@ -110,11 +110,11 @@ public class SwimmerMultiplayer : Swimmer {
             {
                 if (NetworkManager.IsNetworkEnable)
                 {
-                    NetworkManager.PlayerInfo pi = Singleton<NetworkManager>.Instance.players[theOwner];
+                    NetworkManager.PlayerInfo info = Singleton<NetworkManager>.Instance.players[theOwner];
 
-                    capLevel = pi.cap;
-                    gogglesLevel = pi.goggles;
-                    suitLevel = pi.suit;
+                    capLevel = info.cap;
+                    gogglesLevel = info.goggles;
+                    suitLevel = info.suit;
                 }
             }
         }
@@ -162,10 +162,10 @@ public class SwimmerMultiplayer : Swimmer {
 
         // Ping is in milliseconds; 120 ms gives 0.12 s. Adding the time since the last packet,
         // such as 0.05 s, predicts 0.17 s ahead.
-        float m_UpdatePeriod = Network.GetLastPing(networkView.owner) * 0.001f;
+        float updatePeriod = Network.GetLastPing(networkView.owner) * 0.001f;
 
-        float m_TimePassed = (float)(Network.time - m_LastNetworkDataRecivedTime);
-        float secondsToPredict = m_UpdatePeriod + m_TimePassed;
+        float timePassed = (float)(Network.time - m_LastNetworkDataRecivedTime);
+        float secondsToPredict = updatePeriod + timePassed;
         // The x scale sign sets facing, so scaling transform.right flips the prediction direction
         // after a turn.
         Vector3 predictSpot = m_NetworkPosition + Vector3.Scale(transform.right, transform.localScale) * velocity * secondsToPredict;

@@ -87,10 +87,10 @@ public class ThirdPartyController {
 		SA_Singleton<AndroidInstagramManager>.instance.Share(shareTexture, string.Empty);
 	}
 
-	private void OnPostingCompleteAction(InstagramPostResult obj)
+	private void OnPostingCompleteAction(InstagramPostResult result)
 	{
 		SA_Singleton<AndroidInstagramManager>.instance.OnPostingCompleteAction -= OnPostingCompleteAction;		
-		switch (obj) {
+		switch (result) {
 		case InstagramPostResult.NO_APPLICATION_INSTALLED:
 			UIAlertController.Show("Instagram unavailable. You need to install Instagram in your device in order to share this image.");
 			break;

@@ -67,10 +67,10 @@ public class UpgradeShopController : BaseBehaviourScript {
 		// assumes three children per equip row.
 		tk2dUIToggleButton[] buttons					= new tk2dUIToggleButton[0];
 		for (int i = 0; i < equip.Length; ++i) {
-			GameObject obj								= equip[i];
+			GameObject row								= equip[i];
 			int maxLevel								= PlayerAttributes.Instance.GetLevelForItem((UpgradeItems)i);
-			for (int j = 0; j < obj.transform.childCount; ++j) {
-				Transform child							= obj.transform.GetChild(j);
+			for (int j = 0; j < row.transform.childCount; ++j) {
+				Transform child							= row.transform.GetChild(j);
 				tk2dUIToggleButton button				= child.GetComponent<tk2dUIToggleButton>();
 				System.Array.Resize(ref buttons, buttons.Length + 1);
 				// Owned levels (j < maxLevel) use their on-state button and the rest use their

@@ -33,7 +33,7 @@ public class UpgradeShopSettings
 	/// Rows are indexed by (int)UpgradeItems, so their order must follow that enum. Columns hold
 	/// levels 1 to 3.
 	/// </summary>
-	static UpgradeShopItem[][] array = new UpgradeShopItem[][]
+	static UpgradeShopItem[][] items = new UpgradeShopItem[][]
 	{
 		new UpgradeShopItem[3]{
 			new UpgradeShopItem(){
@@ -96,7 +96,7 @@ public class UpgradeShopSettings
 	/// </summary>
 	public static UpgradeShopItem GetItem (UpgradeItems type,int level)
 	{
-        UpgradeShopItem item = array[(int)type][level-1];
+        UpgradeShopItem item = items[(int)type][level-1];
         item.type = type;
         item.level = level;
 		return item;

@@ -7,7 +7,7 @@ public class WorldFinalController : ChampionShipModeController {
 
 	protected override void InitStages()
 	{
-        bool first = false;
+        bool isCompleteBefore = false;
         if (stages == null) {
             stages = new StageItem[4];
         }
@@ -33,7 +33,7 @@ public class WorldFinalController : ChampionShipModeController {
 
                 // A stage opens when it has no stars yet and the stage just before it in row order
                 // was cleared with at least one star.
-                if (stage.Stars < 0 && first) {
+                if (stage.Stars < 0 && isCompleteBefore) {
                     stage.state = StageItem.StateType.Open;
                 }
                 else if (stage.index == 12 && stage.state != StageItem.StateType.Complete) {
@@ -42,7 +42,7 @@ public class WorldFinalController : ChampionShipModeController {
 
                 // Carries this stage's result to the next one in row-major order, so the chain
                 // runs 12, 13, 14, 15 and crosses from row one to row two.
-                first = stage.Stars > 0;
+                isCompleteBefore = stage.Stars > 0;
             }
         }
   	}

@@ -27,7 +27,7 @@ public static class tk2dUITime
 				if (Time.timeScale < 0.001f) {
 						// When resuming from pause or alt-tab, the realtime since
 						// start might jump by a huge amount.
-						_deltaTime = Mathf.Min (1.0f / 15.0f, (float)(timeNow - (double)lastRealTime));
+						_deltaTime = Mathf.Min (1.0f / 15.0f, (float)(timeNow - lastRealTime));
 				} else {
 						// Dividing by timeScale cancels slow motion: 0.008 s at scale 0.5 gives
 						// 0.016 s.
