@@ -327,7 +327,7 @@ public class GameController : MonoBehaviourExt
 	/// </summary>
 	protected void OnCanTurn(float dist)
 	{
-		var distance = dist / 26.5f;
+		var distance = dist / Swimmer.PoolTurnAreaLength;
 		input.TurnButtonValue = 1.0f - distance;
 		var underwaterTime = 0.5f;
 		if (distance < 0.05f)
